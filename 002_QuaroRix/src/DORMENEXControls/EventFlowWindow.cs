@@ -6,12 +6,9 @@ using System.Collections;
 using System.Xml.Serialization;
 using System.IO;
 using QuaroRix.Utilities;
-using QuaroRix.DORMENEXControllers;
 using QuaroRix.DORMENEXObjects;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using QuaroRix.SolutionObjects;
-using QuaroRix.DORMENEXForms;
 
 namespace QuaroRix.DORMENEXControls
 {
@@ -223,8 +220,15 @@ namespace QuaroRix.DORMENEXControls
             obj_SaveFileDialog.Title = "Save Current Flow Snapshot";
             if (obj_SaveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                temp_Image.Save(obj_SaveFileDialog.FileName);
+                SaveSnapshot(temp_Image, obj_SaveFileDialog.FileName);
             }
+        }
+        /// <summary>
+        /// Saves the image as a JPEG file; a new bitmap would otherwise be written as PNG.
+        /// </summary>
+        public void SaveSnapshot(Image temp_Image, string str_FileName)
+        {
+            temp_Image.Save(str_FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
         }
         private void btn_ZoomIn_Click(object sender, EventArgs e)
         {

@@ -206,8 +206,8 @@ namespace QuaroRix.Utilities
             regODBCINI = OpenComplexSubKey(baseKey, DSN_LOC_IN_REGISTRY, false);
             if (regODBCINI != null)
             {
-                // Get the driver associated with this DSN.
-                str_Driver = regODBCINI.GetValue(dsnName).ToString();
+                // Get the driver associated with this DSN; a DSN that is not listed has none.
+                str_Driver = Convert.ToString(regODBCINI.GetValue(dsnName));
 
                 regODBCINI.Close();
             }

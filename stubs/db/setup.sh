@@ -1,0 +1,187 @@
+#!/bin/bash
+# STAND-IN: this script stands for the rules engine's database server and for the Windows ODBC
+# administrator. It sets up PostgreSQL in place of the engine's repository/history database and
+# registers the ODBC data source "DORMENEX" the way 002_QuaroRix looks for it:
+#   - PostgreSQL: role dormenex (password dormenex), database dormenex, the tables of
+#     schema.sql (dropped and recreated on every run), the assets of sample_project.xml as
+#     maestro_asset rows, and the history rows of history.sql;
+#   - unixODBC: the DSN [DORMENEX] in /etc/odbc.ini (driver "PostgreSQL Unicode");
+#   - Mono's registry (Registry.LocalMachine = /etc/mono/registry/LocalMachine, or
+#     $MONO_REGISTRY_PATH/LocalMachine when that is set): SOFTWARE\ODBC\ODBC.INI and
+#     SOFTWARE\ODBC\ODBCINST.INI keys, read by Utilities/ODBCHelper.cs.
+# Run as root on Debian with postgresql, unixodbc and odbc-postgresql installed:
+#   sudo bash stubs/db/setup.sh
+# It is idempotent; a rerun gives the same, clean state (history times are relative to the run).
+set -euo pipefail
+
+HERE="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
+PG_VERSION="${PG_VERSION:-15}"
+PG_CLUSTER="${PG_CLUSTER:-main}"
+PG_PORT=5432
+DSN=DORMENEX
+DB=dormenex
+DB_USER=dormenex
+DB_PASSWORD=dormenex
+ODBC_DRIVER="PostgreSQL Unicode"
+ODBC_INI=/etc/odbc.ini
+REGISTRY_ROOT="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine"
+
+if [ "$(id -u)" -ne 0 ]; then
+    echo "setup.sh: run as root (sudo bash $0)" >&2
+    exit 1
+fi
+
+# --- PostgreSQL ------------------------------------------------------------------------------
+if ! pg_ctlcluster "$PG_VERSION" "$PG_CLUSTER" status >/dev/null 2>&1; then
+    pg_ctlcluster "$PG_VERSION" "$PG_CLUSTER" start
+fi
+for _ in $(seq 1 50); do
+    pg_isready -q -h localhost -p "$PG_PORT" && break
+    sleep 0.2
+done
+pg_isready -q -h localhost -p "$PG_PORT" || { echo "setup.sh: PostgreSQL is not accepting connections" >&2; exit 1; }
+
+as_postgres() { runuser -u postgres -- psql -X -q -v ON_ERROR_STOP=1 -p "$PG_PORT" "$@"; }
+
+as_postgres -d postgres <<SQL
+DO \$\$
+BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname = '$DB_USER') THEN
+        CREATE ROLE $DB_USER LOGIN PASSWORD '$DB_PASSWORD';
+    ELSE
+        ALTER ROLE $DB_USER LOGIN PASSWORD '$DB_PASSWORD';
+    END IF;
+END
+\$\$;
+SELECT 'CREATE DATABASE $DB OWNER $DB_USER ENCODING ''UTF8'' TEMPLATE template0'
+WHERE NOT EXISTS (SELECT 1 FROM pg_database WHERE datname = '$DB') \gexec
+ALTER DATABASE $DB OWNER TO $DB_USER;
+SQL
+
+# Everything else runs as the dormenex role over TCP, the way the ODBC driver connects.
+as_dormenex() {
+    PGPASSWORD="$DB_PASSWORD" PGOPTIONS="-c client_min_messages=warning" psql -X -q -v ON_ERROR_STOP=1 -h localhost -p "$PG_PORT" -U "$DB_USER" -d "$DB" "$@"
+}
+
+as_dormenex -f "$HERE/schema.sql"
+
+# One maestro_asset row per asset element of the sample project: id and name from the element's
+# attributes, latest = 1, content = the element's XML.
+as_dormenex -v project="$(cat "$HERE/sample_project.xml")" <<'SQL'
+BEGIN;
+DELETE FROM maestro_asset;
+INSERT INTO maestro_asset (id, name, type, latest, content)
+SELECT (xpath('/*/@id', n))[1]::text,
+       (xpath('/*/@name', n))[1]::text,
+       k.type,
+       1,
+       n::text
+FROM (SELECT xmlparse(DOCUMENT :'project') AS doc) AS p
+CROSS JOIN (VALUES
+    ('/project/event-objects/event-object',    3),
+    ('/project/action-objects/action-object',  4),
+    ('/project/rules/rule',                     6),
+    ('/project/filters/filter',                 7),
+    ('/project/action-bundles/action-bundle',   9),
+    ('/project/event-bundles/event-bundle',    10),
+    ('/project/processes/process',             13)
+) AS k (path, type)
+CROSS JOIN LATERAL unnest(xpath(k.path, p.doc)) AS n;
+COMMIT;
+SQL
+
+as_dormenex -f "$HERE/history.sql"
+
+# --- unixODBC: the DSN in /etc/odbc.ini ---------------------------------------------------------
+touch "$ODBC_INI"
+tmp_ini="$(mktemp)"
+# Copy every section except an earlier [DORMENEX], then append ours.
+awk -v dsn="[$DSN]" '
+    /^[ \t]*\[/ { skip = ($0 ~ /^[ \t]*\[/ && tolower($1) == tolower(dsn)) }
+    !skip { print }
+' "$ODBC_INI" | sed -e :a -e '/^\n*$/{$d;N;ba' -e '}' > "$tmp_ini"
+{
+    [ -s "$tmp_ini" ] && echo
+    cat <<INI
+[$DSN]
+Description=DORMENEX repository and history (PostgreSQL stand-in, stubs/db/setup.sh)
+Driver=$ODBC_DRIVER
+Servername=localhost
+Port=$PG_PORT
+Database=$DB
+Username=$DB_USER
+Password=$DB_PASSWORD
+INI
+} >> "$tmp_ini"
+cat "$tmp_ini" > "$ODBC_INI"
+rm -f "$tmp_ini"
+chmod 644 "$ODBC_INI"
+
+# --- Mono registry: what the Windows ODBC administrator would have written ---------------------
+# Driver attributes as unixODBC has them (Debian registers relative file names; use full paths as
+# Windows does).
+driver_attr() {
+    odbcinst -q -d -n "$ODBC_DRIVER" 2>/dev/null | sed -n "s/^$1[ \t]*=[ \t]*//p" | head -n 1
+}
+full_path() {
+    case "$1" in
+        ""|/*) echo "$1" ;;
+        *) for d in /usr/lib/*/odbc /usr/lib/odbc /usr/lib; do
+               [ -e "$d/$1" ] && { echo "$d/$1"; return; }
+           done
+           echo "$1" ;;
+    esac
+}
+DRIVER_FILE="$(full_path "$(driver_attr Driver)")"
+SETUP_FILE="$(full_path "$(driver_attr Setup)")"
+[ -n "$DRIVER_FILE" ] || DRIVER_FILE=/usr/lib/x86_64-linux-gnu/odbc/psqlodbcw.so
+[ -n "$SETUP_FILE" ] || SETUP_FILE="$DRIVER_FILE"
+
+# set_reg KEY NAME VALUE: sets a string value of KEY (backslash path below LocalMachine) in Mono's
+# file registry: one folder per key, in lower case, holding values.xml. Other values are kept.
+set_reg() {
+    local dir file
+    dir="$REGISTRY_ROOT/$(printf '%s' "$1" | tr '\\' '/' | tr '[:upper:]' '[:lower:]')"
+    file="$dir/values.xml"
+    mkdir -p "$dir"
+    [ -s "$file" ] || printf '<values>\n</values>\n' > "$file"
+    REG_NAME="$2" REG_VALUE="$3" perl -0777 -i -pe '
+        sub esc { my $s = shift; $s =~ s/&/&amp;/g; $s =~ s/</&lt;/g; $s =~ s/>/&gt;/g;
+                  $s =~ s/"/&quot;/g; $s =~ s/\x27/&apos;/g; return $s; }
+        my $n = esc($ENV{REG_NAME}); my $v = esc($ENV{REG_VALUE});
+        s{<value\s+name="\Q$n\E"[^>]*?(?:/>|>.*?</value>)\s*}{}s;
+        s{</values>}{<value name="$n" type="string">$v</value>\n</values>};
+    ' "$file"
+}
+
+set_reg 'SOFTWARE\ODBC\ODBCINST.INI\ODBC Drivers' "$ODBC_DRIVER" "Installed"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" Driver "$DRIVER_FILE"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" Setup "$SETUP_FILE"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" APILevel "1"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" ConnectFunctions "YYN"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" DriverODBCVer "03.51"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" FileUsage "0"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" SQLLevel "1"
+
+set_reg 'SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources' "$DSN" "$ODBC_DRIVER"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Driver "$DRIVER_FILE"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Description "DORMENEX repository and history (PostgreSQL stand-in)"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Server "localhost"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Servername "localhost"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Port "$PG_PORT"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Database "$DB"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Username "$DB_USER"
+
+# Windows always has the (possibly empty) user key HKCU\SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources;
+# ODBCHelper.GetUserDSNList walks through it and fails on a missing key, so create it empty (Mono
+# keeps Registry.CurrentUser in ~/.mono/registry/CurrentUser) for root and for the sudo user.
+USER_KEY='.mono/registry/CurrentUser/software/odbc/odbc.ini/odbc data sources'
+mkdir -p "$HOME/$USER_KEY"
+if [ -n "${SUDO_USER:-}" ] && [ "$SUDO_USER" != root ]; then
+    sudo_home="$(getent passwd "$SUDO_USER" | cut -d: -f6)"
+    [ -n "$sudo_home" ] && [ -d "$sudo_home" ] && runuser -u "$SUDO_USER" -- mkdir -p "$sudo_home/$USER_KEY"
+fi
+
+assets="$(as_dormenex -At -c 'select count(*) from maestro_asset')"
+events="$(as_dormenex -At -c 'select count(*) from history_event')"
+echo "DORMENEX stand-in ready: PostgreSQL $PG_VERSION/$PG_CLUSTER db $DB ($assets assets, $events history events), DSN $DSN in $ODBC_INI and $REGISTRY_ROOT"
