@@ -246,6 +246,22 @@ namespace QuaroRix.Tests
         }
 
         [Fact]
+        public void Closing_WithUnsavedChanges_AsksWhetherToSave()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Ui.NewMainForm();
+                Action<string> closeAnswering = answer => Ui.Dialogs(() => frm.Close(),
+                    f => f.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick());
+                closeAnswering("Cancel");
+                Assert.True(frm.Visible);
+                closeAnswering("No");
+                Assert.False(frm.Visible);
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
         public void SendEventForm_SendsThePacketWithTheTypedFields()
         {
             Ui.Run(() =>

@@ -101,47 +101,29 @@ namespace QuaroRix.Charting
         public ArrayList GetLineData(int int_Intervals, int int_Seconds)
         {
             ArrayList arr_Points = new ArrayList();
-            int[] arr_Counts;
+            int[] arr_Counts = new int[int_Intervals];
             DateTime dt_End = DateTime.Now;
-            DateTime dt_Start;
-            DateTime dt_Done;
-            double dbl_Interval;
-            int int_Index;
-            DataSet ds_History;
-
-            if (int_Intervals <= 0)
-                return arr_Points;
-            arr_Counts = new int[int_Intervals];
+            DateTime dt_Start = dt_End.AddSeconds(-int_Seconds);
+            double dbl_Interval = (double)int_Seconds / int_Intervals;
 
             try
             {
-                if (int_Seconds > 0)
+                DataSet ds_History = Database.GetHistoryDataset("select done_time from history_event where event_id = ? and done_time >= ?",
+                                                                str_ID,
+                                                                dt_Start.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+
+                // A failed query has already been reported by Database and gives a DataSet with no
+                // tables, which leaves every count at 0.
+                if (ds_History.Tables.Count > 0)
                 {
-                    dt_Start = dt_End.AddSeconds(-int_Seconds);
-                    dbl_Interval = (double)int_Seconds / int_Intervals;
-
-                    ds_History = Database.GetHistoryDataset("select done_time from history_event where event_id = ? and done_time >= ?",
-                                                            str_ID,
-                                                            dt_Start.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
-
-                    // A failed query has already been reported by Database and gives a DataSet with
-                    // no tables, which leaves every count at 0.
-                    if (ds_History.Tables.Count > 0)
+                    foreach (DataRow dr_Row in ds_History.Tables[0].Rows)
                     {
-                        foreach (DataRow dr_Row in ds_History.Tables[0].Rows)
-                        {
-                            if (!GetDoneTime(dr_Row[0], out dt_Done))
-                                continue;
-                            // The query's start time is cut to whole seconds, so rows just before
-                            // the start, and rows written after dt_End, are left out here.
-                            if ((dt_Done < dt_Start) || (dt_Done > dt_End))
-                                continue;
-
-                            int_Index = (int)((dt_Done - dt_Start).TotalSeconds / dbl_Interval);
-                            if (int_Index >= int_Intervals)
-                                int_Index = int_Intervals - 1;
-                            arr_Counts[int_Index]++;
-                        }
+                        DateTime dt_Done = (DateTime)dr_Row[0];
+                        // The query's start time is cut to whole seconds, so rows just before the
+                        // start, and rows written after dt_End, are left out here.
+                        if ((dt_Done < dt_Start) || (dt_Done > dt_End))
+                            continue;
+                        arr_Counts[Math.Min((int)((dt_Done - dt_Start).TotalSeconds / dbl_Interval), int_Intervals - 1)]++;
                     }
                 }
             }
@@ -155,24 +137,6 @@ namespace QuaroRix.Charting
                 arr_Points.Add(new PointF(i, arr_Counts[i]));
 
             return arr_Points;
-        }
-
-        /// <summary>
-        /// Reads a done_time value, which the driver returns as a DateTime or, for a text column,
-        /// as a string.
-        /// </summary>
-        private static bool GetDoneTime(object obj_Value, out DateTime dt_Value)
-        {
-            dt_Value = DateTime.MinValue;
-
-            if ((obj_Value == null) || (obj_Value == DBNull.Value))
-                return false;
-            if (obj_Value is DateTime)
-            {
-                dt_Value = (DateTime)obj_Value;
-                return true;
-            }
-            return DateTime.TryParse(obj_Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.None, out dt_Value);
         }
     }
 }
