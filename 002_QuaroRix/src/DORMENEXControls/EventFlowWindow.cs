@@ -49,7 +49,7 @@ namespace QuaroRix.DORMENEXControls
                     // Zooms by a 0.05 step around the centre of the drawing space. Integer
                     // division rounds down, so a width of 813 gives an anchor x of 406.
                     obj_DrawingSpace.obj_CurrentScheme.ZoomIn(0.05, obj_DrawingSpace.Width, obj_DrawingSpace.Height, obj_DrawingSpace.Width / 2, obj_DrawingSpace.Height / 2);
-                    obj_DrawingSpace.Invalidate();
+                    obj_DrawingSpace.Invalidate(true);
                 }
             }
             catch (Exception ex)
@@ -66,7 +66,7 @@ namespace QuaroRix.DORMENEXControls
                 if (obj_DrawingSpace.obj_CurrentScheme != null)
                 {
                     obj_DrawingSpace.obj_CurrentScheme.ZoomOut(0.05, obj_DrawingSpace.Width, obj_DrawingSpace.Height, obj_DrawingSpace.Width / 2, obj_DrawingSpace.Height / 2);
-                    obj_DrawingSpace.Invalidate();
+                    obj_DrawingSpace.Invalidate(true);
                 }
             }
             catch (Exception ex)
@@ -159,7 +159,7 @@ namespace QuaroRix.DORMENEXControls
                 if (obj_DrawingSpace.obj_CurrentScheme != null)
                 {
                     obj_DrawingSpace.obj_CurrentScheme.ZoomAll(obj_DrawingSpace.Width, obj_DrawingSpace.Height);
-                    obj_DrawingSpace.Invalidate();
+                    obj_DrawingSpace.Invalidate(true);
                 }
             }
             catch (Exception ex)
@@ -174,7 +174,7 @@ namespace QuaroRix.DORMENEXControls
                 if (obj_DrawingSpace.obj_CurrentScheme != null)
                 {
                     obj_DrawingSpace.obj_CurrentScheme.ResetZoom();
-                    obj_DrawingSpace.Invalidate();
+                    obj_DrawingSpace.Invalidate(true);
                 }
             }
             catch (Exception ex)
@@ -276,7 +276,7 @@ namespace QuaroRix.DORMENEXControls
         private void chk_ShowHiddenObjects_Click(object sender, EventArgs e)
         {
             obj_DrawingSpace.bln_ShowHiddenObjects = chk_ShowHiddenObjects.Checked;
-            Invalidate();
+            Invalidate(true);
         }
         private void btn_ShowGrid_Click(object sender, EventArgs e)
         {
