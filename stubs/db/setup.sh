@@ -118,25 +118,6 @@ rm -f "$tmp_ini"
 chmod 644 "$ODBC_INI"
 
 # --- Mono registry: what the Windows ODBC administrator would have written ---------------------
-# Driver attributes as unixODBC has them (Debian registers relative file names; use full paths as
-# Windows does).
-driver_attr() {
-    odbcinst -q -d -n "$ODBC_DRIVER" 2>/dev/null | sed -n "s/^$1[ \t]*=[ \t]*//p" | head -n 1
-}
-full_path() {
-    case "$1" in
-        ""|/*) echo "$1" ;;
-        *) for d in /usr/lib/*/odbc /usr/lib/odbc /usr/lib; do
-               [ -e "$d/$1" ] && { echo "$d/$1"; return; }
-           done
-           echo "$1" ;;
-    esac
-}
-DRIVER_FILE="$(full_path "$(driver_attr Driver)")"
-SETUP_FILE="$(full_path "$(driver_attr Setup)")"
-[ -n "$DRIVER_FILE" ] || DRIVER_FILE=/usr/lib/x86_64-linux-gnu/odbc/psqlodbcw.so
-[ -n "$SETUP_FILE" ] || SETUP_FILE="$DRIVER_FILE"
-
 # set_reg KEY NAME VALUE: sets a string value of KEY (backslash path below LocalMachine) in Mono's
 # file registry: one folder per key, in lower case, holding values.xml. Other values are kept.
 set_reg() {
@@ -155,32 +136,13 @@ set_reg() {
 }
 
 set_reg 'SOFTWARE\ODBC\ODBCINST.INI\ODBC Drivers' "$ODBC_DRIVER" "Installed"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" Driver "$DRIVER_FILE"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" Setup "$SETUP_FILE"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" APILevel "1"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" ConnectFunctions "YYN"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" DriverODBCVer "03.51"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" FileUsage "0"
-set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" SQLLevel "1"
+set_reg "SOFTWARE\\ODBC\\ODBCINST.INI\\$ODBC_DRIVER" Driver "psqlodbcw.so"
 
 set_reg 'SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources' "$DSN" "$ODBC_DRIVER"
-set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Driver "$DRIVER_FILE"
-set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Description "DORMENEX repository and history (PostgreSQL stand-in)"
-set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Server "localhost"
+set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Driver "psqlodbcw.so"
 set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Servername "localhost"
 set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Port "$PG_PORT"
 set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Database "$DB"
-set_reg "SOFTWARE\\ODBC\\ODBC.INI\\$DSN" Username "$DB_USER"
-
-# Windows always has the (possibly empty) user key HKCU\SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources;
-# ODBCHelper.GetUserDSNList walks through it and fails on a missing key, so create it empty (Mono
-# keeps Registry.CurrentUser in ~/.mono/registry/CurrentUser) for root and for the sudo user.
-USER_KEY='.mono/registry/CurrentUser/software/odbc/odbc.ini/odbc data sources'
-mkdir -p "$HOME/$USER_KEY"
-if [ -n "${SUDO_USER:-}" ] && [ "$SUDO_USER" != root ]; then
-    sudo_home="$(getent passwd "$SUDO_USER" | cut -d: -f6)"
-    [ -n "$sudo_home" ] && [ -d "$sudo_home" ] && runuser -u "$SUDO_USER" -- mkdir -p "$sudo_home/$USER_KEY"
-fi
 
 assets="$(as_dormenex -At -c 'select count(*) from maestro_asset')"
 events="$(as_dormenex -At -c 'select count(*) from history_event')"

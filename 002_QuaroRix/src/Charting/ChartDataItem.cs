@@ -19,7 +19,6 @@ namespace QuaroRix.Charting
 
         private string str_ID;
         private string str_Name;
-        private string str_Type;
         private Color clr_DataColor;
         private ArrayList arr_Data = new ArrayList();
 
@@ -27,28 +26,12 @@ namespace QuaroRix.Charting
         //--------------------------------------
 
         /// <summary>
-        /// Gets/Sets the ID of the event the series counts (history_event.event_id).
-        /// </summary>
-        public string ID
-        {
-            get { return str_ID; }
-            set { str_ID = value; }
-        }
-        /// <summary>
         /// Gets/Sets the name shown in the chart's legend.
         /// </summary>
         public string Name
         {
             get { return str_Name; }
             set { str_Name = value; }
-        }
-        /// <summary>
-        /// Gets/Sets the kind of object the series counts, for example "Event".
-        /// </summary>
-        public string Type
-        {
-            get { return str_Type; }
-            set { str_Type = value; }
         }
         /// <summary>
         /// Gets/Sets the colour the line and its legend are drawn in.
@@ -81,7 +64,6 @@ namespace QuaroRix.Charting
         {
             str_ID = ID;
             str_Name = Name;
-            str_Type = Type;
             clr_DataColor = DataColor;
         }
 

@@ -1,35 +1,18 @@
-using System;
-using System.Reflection;
-
 namespace QuaroRix.Utilities
 {
     /// <summary>
-    /// One ODBC data source name (DSN) as registered on the machine: its name, the driver it uses,
-    /// and the key/value pairs stored under it.
+    /// One ODBC data source name (DSN) as registered on the machine: its name and the driver it
+    /// uses.
     /// </summary>
     public class ODBCDSN
     {
-        //Fields
-        //--------------------------------------
-
         private string str_DSNName = "";
         private string str_DriverName = "";
-        /// <summary>
-        /// The value names read for this DSN; arr_Values holds their values at the same index.
-        /// </summary>
-        private string[] arr_Keys = new string[0];
-        private string[] arr_Values = new string[0];
-
-        //Constructor
-        //--------------------------------------
 
         private ODBCDSN()
         {
 
         }
-
-        //Methods
-        //------------------------------------
 
         /// <summary>
         /// Builds an ODBCDSN from the values read for one DSN.
@@ -38,27 +21,11 @@ namespace QuaroRix.Utilities
         /// <param name="driverName">The name of the driver the DSN uses.</param>
         /// <param name="keys">The value names stored under the DSN.</param>
         /// <param name="values">The values, in the same order as the keys.</param>
-        /// <returns>The new ODBCDSN, or null if it could not be built.</returns>
         public static ODBCDSN ParseForODBCDSN(string dsnName, string driverName, string[] keys, string[] values)
         {
-            ODBCDSN dsn = null;
-
-            try
-            {
-                dsn = new ODBCDSN();
-                dsn.str_DSNName = dsnName ?? "";
-                dsn.str_DriverName = driverName ?? "";
-                if (keys != null)
-                    dsn.arr_Keys = keys;
-                if (values != null)
-                    dsn.arr_Values = values;
-            }
-            catch (Exception ex)
-            {
-                Globals.ThrowError(ex, MethodBase.GetCurrentMethod().Name);
-                dsn = null;
-            }
-
+            ODBCDSN dsn = new ODBCDSN();
+            dsn.str_DSNName = dsnName;
+            dsn.str_DriverName = driverName;
             return dsn;
         }
 
@@ -79,7 +46,7 @@ namespace QuaroRix.Utilities
         }
 
         /// <summary>
-        /// Returns the name of the DSN, which is what a ComboBox listing DSNs shows.
+        /// The DSN's name, which is what a list of DSNs shows.
         /// </summary>
         public override string ToString()
         {
