@@ -10,17 +10,24 @@
 --   STREAM-B  EI-B01 EB-ORDER 7200 (two hours, outside the chart's minute)
 --             EI-B02 EB-ORDER 30   EI-B03 EB-CREDIT 15  EI-B04 EB-PAYMENT 12
 --
--- Expected counts                       STREAM-A  STREAM-B  All
---   EB-ORDER   (event / reference)          3         2      5
---   EB-CREDIT                               2         1      3
---   EB-PAYMENT                              3         1      4
---   R-CONFIRM  AB-MAIL                      2         1      3
---   R-CONFIRM  AB-AUDIT (default action)    1         1      2
---   R-CREDIT   AB-CREDIT                    3         1      4
---   R-APPROVED AB-AUDIT                     2         1      3
---   R-SHIP     AB-SHIP                      2         1      3
---   AB-MAIL as reference object of R-SHIP   2         1      3
---   FL-CONFIRMED / R-SHIP evaluations: 4 in all (not split by stream); newest is EI-A08 = 0
+-- What run-time mode shows: for "All" the totals of every stream; for one stream the hits of
+-- that stream's last instance of the rule's event (STREAM-A: EI-A07 for EB-ORDER, EI-A04 for
+-- EB-CREDIT, EI-A08 for EB-PAYMENT; STREAM-B: EI-B02, EI-B03, EI-B04). A reference action
+-- counts every run of that action in the stream; a reference event only that instance.
+--   rule        bundle                               All  STREAM-A  STREAM-B
+--   R-CONFIRM   EB-ORDER (event)                      5      1         1
+--               AB-MAIL                               3      0         0
+--               AB-AUDIT (default action)             2      1         1
+--   R-CREDIT    EB-ORDER (event)                      5      1         1
+--               AB-CREDIT                             4      1         0
+--   R-APPROVED  EB-CREDIT (event)                     3      1         1
+--               AB-AUDIT                              3      1         1
+--   R-SHIP      EB-PAYMENT (event)                    4      1         1
+--               AB-SHIP                               3      0         1
+--               AB-MAIL (reference object)            3      2         1
+--               EB-ORDER (reference object)           5      0         0
+--               FL-CONFIRMED count                    4      1         1
+--               FL-CONFIRMED last evaluation          0      0         1
 -- Pending (time_based_asset): STREAM-A one timed event, STREAM-B one timed action.
 
 BEGIN;

@@ -5,7 +5,10 @@
 #   - PostgreSQL: role dormenex (password dormenex), database dormenex, the tables of
 #     schema.sql (dropped and recreated on every run), the assets of sample_project.xml as
 #     maestro_asset rows, and the history rows of history.sql;
-#   - unixODBC: the DSN [DORMENEX] in /etc/odbc.ini (driver "PostgreSQL Unicode");
+#   - unixODBC: the driver "DB2 stand-in (PostgreSQL Unicode)" in /etc/odbcinst.ini, with the
+#     libraries of Debian's "PostgreSQL Unicode", and the DSN [DORMENEX] using it in
+#     /etc/odbc.ini. The name holds DB2 so that the history queries take their DB2 form
+#     (FETCH FIRST ROW ONLY, which PostgreSQL runs, where the other form uses SQL Server's TOP);
 #   - Mono's registry (Registry.LocalMachine = /etc/mono/registry/LocalMachine, or
 #     $MONO_REGISTRY_PATH/LocalMachine when that is set): SOFTWARE\ODBC\ODBC.INI and
 #     SOFTWARE\ODBC\ODBCINST.INI keys, read by Utilities/ODBCHelper.cs.
@@ -22,8 +25,9 @@ DSN=DORMENEX
 DB=dormenex
 DB_USER=dormenex
 DB_PASSWORD=dormenex
-ODBC_DRIVER="PostgreSQL Unicode"
+ODBC_DRIVER="DB2 stand-in (PostgreSQL Unicode)"
 ODBC_INI=/etc/odbc.ini
+ODBCINST_INI=/etc/odbcinst.ini
 REGISTRY_ROOT="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine"
 
 if [ "$(id -u)" -ne 0 ]; then
@@ -92,18 +96,34 @@ SQL
 
 as_dormenex -f "$HERE/history.sql"
 
-# --- unixODBC: the DSN in /etc/odbc.ini ---------------------------------------------------------
-touch "$ODBC_INI"
-tmp_ini="$(mktemp)"
-# Copy every section except an earlier [DORMENEX], then append ours.
-awk -v dsn="[$DSN]" '
-    /^[ \t]*\[/ { skip = ($0 ~ /^[ \t]*\[/ && tolower($1) == tolower(dsn)) }
-    !skip { print }
-' "$ODBC_INI" | sed -e :a -e '/^\n*$/{$d;N;ba' -e '}' > "$tmp_ini"
-{
-    [ -s "$tmp_ini" ] && echo
-    cat <<INI
-[$DSN]
+# --- unixODBC: the driver in /etc/odbcinst.ini and the DSN in /etc/odbc.ini --------------------
+# set_ini_section FILE SECTION: copies every section of FILE except an earlier [SECTION], then
+# appends [SECTION] with the lines read from stdin.
+set_ini_section() {
+    local tmp_ini
+    touch "$1"
+    tmp_ini="$(mktemp)"
+    awk -v section="[$2]" '
+        /^[ \t]*\[/ { line = $0; gsub(/^[ \t]+|[ \t]+$/, "", line); skip = (tolower(line) == tolower(section)) }
+        !skip { print }
+    ' "$1" | sed -e :a -e '/^\n*$/{$d;N;ba' -e '}' > "$tmp_ini"
+    {
+        [ -s "$tmp_ini" ] && echo
+        echo "[$2]"
+        cat
+    } >> "$tmp_ini"
+    cat "$tmp_ini" > "$1"
+    rm -f "$tmp_ini"
+    chmod 644 "$1"
+}
+
+set_ini_section "$ODBCINST_INI" "$ODBC_DRIVER" <<INI
+Description=PostgreSQL Unicode driver under a DB2 name (stubs/db/setup.sh)
+Driver=psqlodbcw.so
+Setup=libodbcpsqlS.so
+INI
+
+set_ini_section "$ODBC_INI" "$DSN" <<INI
 Description=DORMENEX repository and history (PostgreSQL stand-in, stubs/db/setup.sh)
 Driver=$ODBC_DRIVER
 Servername=localhost
@@ -112,10 +132,6 @@ Database=$DB
 Username=$DB_USER
 Password=$DB_PASSWORD
 INI
-} >> "$tmp_ini"
-cat "$tmp_ini" > "$ODBC_INI"
-rm -f "$tmp_ini"
-chmod 644 "$ODBC_INI"
 
 # --- Mono registry: what the Windows ODBC administrator would have written ---------------------
 # set_reg KEY NAME VALUE: sets a string value of KEY (backslash path below LocalMachine) in Mono's

@@ -20,6 +20,7 @@ namespace QuaroRix.Tests
     public class DatabaseTests
     {
         const string Dsn = "DORMENEX";
+        const string Driver = "DB2 stand-in (PostgreSQL Unicode)";
 
         static MainForm Connected(bool bln_Import = true)
         {
@@ -32,8 +33,8 @@ namespace QuaroRix.Tests
         public void OdbcHelper_FindsTheStandInDsnAndItsDriver()
         {
             Assert.Contains(ODBCHelper.GetSystemDSNList(), d => d.GetDSNName() == Dsn);
-            Assert.Contains(ODBCHelper.GetODBCDrivers(), d => d.GetODBCDriverName() == "PostgreSQL Unicode");
-            Assert.Equal("PostgreSQL Unicode", ODBCHelper.GetSystemDSN(Dsn).GetDSNDriverName());
+            Assert.Contains(ODBCHelper.GetODBCDrivers(), d => d.GetODBCDriverName() == Driver);
+            Assert.Equal(Driver, ODBCHelper.GetSystemDSN(Dsn).GetDSNDriverName());
             Assert.Null(ODBCHelper.GetSystemDSN("NO-SUCH-DSN"));
         }
 
@@ -61,7 +62,7 @@ namespace QuaroRix.Tests
                 Assert.Equal("SettingsForm", said[1]);
                 Assert.NotNull(listed);
                 Assert.Equal(Dsn, Settings.Default.HistoryDSN);
-                Assert.Equal("PostgreSQL Unicode", Database.str_DriverName);
+                Assert.Equal(Driver, Database.str_DriverName);
                 Assert.Equal(20, Convert.ToInt32(Database.GetRepositoryDataset("select count(*) from maestro_asset").Tables[0].Rows[0][0]));
 
                 // A history DSN that is not registered is reported and the rest goes on.
@@ -104,21 +105,34 @@ namespace QuaroRix.Tests
                 frm.AddTab("Run", true);
                 var space = frm.GetCurrentDrawingSpace();
                 Ui.Drop(space, frm.GetRulesOfEvent("EB-ORDER"));
+                Ui.Drop(space, frm.GetRulesOfEvent("EB-PAYMENT"));
                 var confirm = (DORMENEXRule)space.obj_CurrentScheme.GetRules()["R-CONFIRM"];
                 var actions = confirm.GetActions().Values.Cast<DORMENEXBundle>().ToDictionary(b => b.ID);
+                var ship = (DORMENEXRule)space.obj_CurrentScheme.GetRules()["R-SHIP"];
+                var filter = (DORMENEXFilter)Ui.Field<ArrayList>(ship, "arr_Filters").Cast<DORMENEXFilter>().Single();
+                var lastEvaluations = Ui.Field<Hashtable>(ship, "arr_LastEvaluations");
+                var references = ship.GetReferenceObjects();
 
-                frm.ShowRunTime(true);
+                // The history queries run in their DB2 form on the stand-in, with no error box.
+                Assert.Empty(Ui.Dialogs(() => frm.ShowRunTime(true)));
                 Assert.True(frm.btn_RunTime.Checked);
                 Assert.Equal(new[] { "All", "STREAM-A", "STREAM-B" }, frm.ddl_StreamID.Items.Cast<string>());
                 Assert.Equal(5, confirm.GetEvent().GetHits());
                 Assert.Equal(3, actions["AB-MAIL"].GetHits());
                 Assert.Equal(2, actions["AB-AUDIT"].GetHits());
+                Assert.Equal(new[] { 4, 0, 3, 5 }, new[] { filter.FilterCount, (int)lastEvaluations["FL-CONFIRMED"], ((DORMENEXBundle)references["AB-MAIL"]).GetHits(), ((DORMENEXBundle)references["EB-ORDER"]).GetHits() });
 
-                // One stream follows its last event instance (EI-A07 took the default action).
-                frm.ddl_StreamID.SelectedItem = "STREAM-A";
+                // One stream follows its last event instance (EI-A07 took the default action,
+                // EI-A08 failed the filter).
+                Assert.Empty(Ui.Dialogs(() => frm.ddl_StreamID.SelectedItem = "STREAM-A"));
                 Assert.Equal(1, confirm.GetEvent().GetHits());
                 Assert.Equal(0, actions["AB-MAIL"].GetHits());
                 Assert.Equal(1, actions["AB-AUDIT"].GetHits());
+                Assert.Equal(new[] { 1, 0, 2, 0 }, new[] { filter.FilterCount, (int)lastEvaluations["FL-CONFIRMED"], ((DORMENEXBundle)references["AB-MAIL"]).GetHits(), ((DORMENEXBundle)references["EB-ORDER"]).GetHits() });
+                Assert.Empty(Ui.Dialogs(() => frm.ddl_StreamID.SelectedItem = "STREAM-B"));
+                Assert.Equal(1, (int)lastEvaluations["FL-CONFIRMED"]);
+                Assert.True(frm.btn_RunTime.Checked);
+                frm.ddl_StreamID.SelectedItem = "STREAM-A";
 
                 // The pending timed event of STREAM-A is read while painting.
                 space.Refresh();
