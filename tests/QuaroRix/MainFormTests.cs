@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -207,6 +208,28 @@ namespace QuaroRix.Tests
         }
 
         [Fact]
+        public void ZoomAll_ShowsAllTheSchemeDrawsInsideTheCanvas()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Ui.NewMainForm();
+                var space = NewScheme(frm, "Empty");
+                Ui.Drop(space, frm.obj_Project.arr_EventFlows["P-ORDER"]);
+                ((EventFlowWindow)space.Parent).ZoomAll();
+
+                var scheme = space.obj_CurrentScheme;
+                // The canvas a user sees ends where the scroll bars begin.
+                var canvas = new Size(Ui.Field<Control>(space, "pnl_ScrollV").Left, Ui.Field<Control>(space, "pnl_ScrollH").Top);
+                var gfx = Graphics.FromImage(new Bitmap(1, 1));
+                var drawn = scheme.PaintDrawingSpace(gfx, false, "", new RectangleF(), false).GetBounds(gfx);
+                var onScreen = RectangleF.FromLTRB((float)((drawn.Left + scheme.PanX) * scheme.Scale), (float)((drawn.Top + scheme.PanY) * scheme.Scale),
+                    (float)((drawn.Right + scheme.PanX) * scheme.Scale), (float)((drawn.Bottom + scheme.PanY) * scheme.Scale));
+                Assert.True(new RectangleF(0, 0, canvas.Width, canvas.Height).Contains(onScreen), onScreen + " in " + canvas);
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
         public void SaveAndOpen_BringBackSchemesPositionsStepsAndSubflows()
         {
             Ui.Run(() =>
@@ -242,6 +265,25 @@ namespace QuaroRix.Tests
                 Assert.Contains(file, File.ReadAllText(Path.Combine(Application.StartupPath, "mru.txt")));
                 again.Dispose();
                 File.Delete(file);
+            });
+        }
+
+        [Fact]
+        public void OpenFile_RefusesAFileThatIsNotAMonitorFile_AndKeepsWhatIsOpen()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Ui.NewMainForm();
+                var space = NewScheme(frm, "Kept");
+                var recent = FileSystem.arr_MRU.Cast<string>().ToList();
+                var said = Ui.Dialogs(() => Ui.Call(frm, "OpenFile", Ui.Sample),
+                    f => f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "No")?.PerformClick());
+                Assert.Equal("Save changes to the current monitor file?", said[0]);
+                Assert.Contains("is not a monitor file", said[1]);
+                Assert.Same(space.obj_CurrentScheme, frm.arr_MonitorSchemes[space.obj_CurrentScheme.ID]);
+                Assert.Same(space, frm.GetCurrentDrawingSpace());
+                Assert.Equal(recent, FileSystem.arr_MRU.Cast<string>());
+                frm.Dispose();
             });
         }
 

@@ -873,8 +873,9 @@ namespace QuaroRix.DORMENEXControls
                     bln_Selecting = false;
                     bln_ResizeRule = false;
 
-                    if (e.Button == MouseButtons.Middle)
+                    if (e.Button == MouseButtons.Middle || (e.Button == MouseButtons.Left && bln_Pan && obj_MouseOverObject == null))
                     {
+                        // The middle button, or the left one with Pan on over no object, pans.
                         // Stores the cursor minus the on-screen pan. MouseMove then divides the
                         // difference by Scale to get the new pan. Example: Scale 2, PanX 10, a
                         // press at 100 gives an offset of 80, and moving to 120 gives PanX = 20.
@@ -1759,9 +1760,9 @@ namespace QuaroRix.DORMENEXControls
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.Transparent;
+            this.Controls.Add(this.pnl_Main);
             this.Controls.Add(this.pnl_ScrollV);
             this.Controls.Add(this.pnl_ScrollH);
-            this.Controls.Add(this.pnl_Main);
             this.Name = "DrawingSpace";
             this.Size = new Size(612, 442);
             this.Load += new EventHandler(this.DrawingSpace_Load);

@@ -158,7 +158,9 @@ namespace QuaroRix.DORMENEXControls
             {
                 if (obj_DrawingSpace.obj_CurrentScheme != null)
                 {
-                    obj_DrawingSpace.obj_CurrentScheme.ZoomAll(obj_DrawingSpace.Width, obj_DrawingSpace.Height);
+                    // The scheme is fitted to the canvas panel, without the scroll bars.
+                    Control pnl_Canvas = obj_DrawingSpace.Controls["pnl_Main"];
+                    obj_DrawingSpace.obj_CurrentScheme.ZoomAll(pnl_Canvas.Width, pnl_Canvas.Height);
                     obj_DrawingSpace.Invalidate(true);
                 }
             }

@@ -269,6 +269,7 @@ namespace QuaroRix.DORMENEXObjects
             Font Font10 = new Font(Settings.Default.MainFont, 10, FontStyle.Regular, GraphicsUnit.Pixel);
             Font Italic10 = new Font(Settings.Default.MainFont, 10, FontStyle.Italic, GraphicsUnit.Pixel);
             StringFormat objFormat = new StringFormat();
+            Region rgn_Bundle = GetRegion();
 
             try
             {
@@ -336,9 +337,12 @@ namespace QuaroRix.DORMENEXObjects
                     gfx_Bundle.DrawString(str_Touchpoint, Italic10, Brushes.SlateGray, new Rectangle(int_X + 10, (int)(int_Y + strSize.Height), int_TextWidth, 100));
                 }
 
+                // The region holds the label too, so a scheme's bounds cover all that is drawn.
+                SizeF sz_Label = gfx_Bundle.MeasureString(str + "\n" + str_Touchpoint, Font10, int_TextWidth);
+                rgn_Bundle.Union(str_TextPosition == "Bottom" ? new RectangleF(int_X - sz_Label.Width / 2, int_Y + 18, sz_Label.Width, sz_Label.Height + 2) : new RectangleF(int_X + 10, int_Y, sz_Label.Width, sz_Label.Height));
             }
             catch (Exception ex) { Globals.ThrowError(ex, System.Reflection.MethodBase.GetCurrentMethod().Name); }
-            return GetRegion();
+            return rgn_Bundle;
         }
 
         public int GetTotalNumberOfHits(string str_RuleID, string str_EventInstance, string str_StreamID)

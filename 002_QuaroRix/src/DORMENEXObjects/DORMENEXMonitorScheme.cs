@@ -332,7 +332,6 @@ namespace QuaroRix.DORMENEXObjects
 				{
 					objRule = (DORMENEXRule)arr_Steps[rule];
 					objCurrent = objRule.DrawRule(objGfx,false,"",new Hashtable(),true);
-					objCurrent = new Region(objRule.GetBorder());
 					if(objRegion==null)
 						objRegion	 = objCurrent.Clone();
 					else
@@ -343,7 +342,6 @@ namespace QuaroRix.DORMENEXObjects
 				{
 					objRule = (DORMENEXRule)arr_Rules[rule];
 					objCurrent = objRule.DrawRule(objGfx,false,"",new Hashtable(),true);
-					objCurrent = new Region(objRule.GetBorder());
 					if(objRegion==null)
 						objRegion	 = objCurrent.Clone();
 					else
@@ -429,18 +427,21 @@ namespace QuaroRix.DORMENEXObjects
 			{
 				objGfx = Graphics.FromImage(objBitmap);
 				RectangleF objSchemeBounds = GetSchemeBounds(objGfx);
+				objSchemeBounds.Inflate(10, 10);
 
+				// The scheme keeps a margin of 10 on each side. Pan is in world units (screen =
+				// (world + Pan) * Scale), so the centring offset is divided by the scale.
 				if((int_Width/objSchemeBounds.Width) > (int_Height/objSchemeBounds.Height))
 				{
 					this.dbl_Scale = int_Height/objSchemeBounds.Height;
-					this.int_PanX = (int)-(objSchemeBounds.X - (int_Width - dbl_Scale*objSchemeBounds.Width)/2);
+					this.int_PanX = (int)-(objSchemeBounds.X - (int_Width - dbl_Scale*objSchemeBounds.Width)/2/dbl_Scale);
 					this.int_PanY = (int)-objSchemeBounds.Y;
 				}
 				else
 				{
 					this.dbl_Scale = int_Width/objSchemeBounds.Width;
 					this.int_PanX = (int)-objSchemeBounds.X;
-					this.int_PanY = (int)-(objSchemeBounds.Y - (int_Height - dbl_Scale*objSchemeBounds.Height)/2);
+					this.int_PanY = (int)-(objSchemeBounds.Y - (int_Height - dbl_Scale*objSchemeBounds.Height)/2/dbl_Scale);
 				}
 				Globals.frm_Main.ChangesMade(true);
 			}

@@ -207,7 +207,8 @@ namespace QuaroRix.DORMENEXObjects
 
         /// <summary>
         /// Lays the rule out inside the box: its event at the top centre, the rule 50 below it and
-        /// its actions and reference objects spread across the box 40 below the rule's frame.
+        /// its actions and reference objects spread across the box 40 below the rule's frame, every
+        /// other one a row (30) lower, so that labels of neighbours do not overlap.
         /// </summary>
         public void InitializePositions(Rectangle rect_Box)
         {
@@ -223,7 +224,7 @@ namespace QuaroRix.DORMENEXObjects
                 for (int i = 0; i < arr_Children.Count; i++)
                 {
                     DORMENEXBundle obj_Bundle = (DORMENEXBundle)arr_Children[i];
-                    obj_Bundle.SetPosition(rect_Box.X + rect_Box.Width * (2 * i + 1) / (2 * arr_Children.Count), int_Y + Height + 40);
+                    obj_Bundle.SetPosition(rect_Box.X + rect_Box.Width * (2 * i + 1) / (2 * arr_Children.Count), int_Y + Height + 40 + 30 * (i % 2));
                 }
             }
             catch (Exception ex) { Globals.ThrowError(ex, System.Reflection.MethodBase.GetCurrentMethod().Name); }

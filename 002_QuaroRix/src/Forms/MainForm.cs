@@ -336,6 +336,8 @@ namespace QuaroRix.Forms
         {
             XmlDocument xml_File = new XmlDocument();
             xml_File.Load(str_Path);
+            if (xml_File.DocumentElement.Name != "dormenex-monitor")
+                throw new Exception(str_Path + " is not a monitor file.");
 
             obj_MainTabs.CloseAllTabs();
             obj_Project = null;
