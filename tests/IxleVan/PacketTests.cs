@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using IxleVan.WelroLiaPacket;
 using Xunit;
@@ -100,11 +102,11 @@ namespace QuaroRix.Tests
             else Assert.Contains(why, ex.Message);
         }
 
-        // Unlike event objects, action objects drop a non-string field without value; unknown types become Unspecified.
+        // Unknown field types become Unspecified; type names match case-insensitively.
         [Fact]
-        public void ActionObject_SkipsValuelessNonStringFields()
+        public void ActionObject_ReadsUnknownTypesAsUnspecified()
         {
-            var doc = Packet.getXmlDocument("<connector-bundle name='a'><connector-object name='o'><field type='Integer' name='n'/><field type='Gadget' name='u'/><field type='BOOLEAN' name='b'>false</field></connector-object></connector-bundle>");
+            var doc = Packet.getXmlDocument("<connector-bundle name='a'><connector-object name='o'><field type='Gadget' name='u'/><field type='BOOLEAN' name='b'>false</field></connector-object></connector-bundle>");
             Assert.Equal("Unspecified:u=;Boolean:b=false", Fields(Obj(new ActionPacket(doc.DocumentElement, 3f))));
         }
 
@@ -143,6 +145,32 @@ namespace QuaroRix.Tests
             var res2 = Event(3f).convertToResult();
             Assert.Equal("result|Login|customer", string.Join("|", res2.getType(), res2.getName(), Obj(res2).getName()));
             Assert.Contains(Typed, res2.toXML());
+
+            // Below 2.2 the action's objects are action-object elements; both conversions keep them.
+            var legacy = new ActionPacket("Reboot", "tp", 2.1f);
+            var lo = new ActionPacketObject("host", 2.1f);
+            lo.addField("id", "7", "Integer");
+            legacy.addActionObject(lo);
+            Assert.Equal("host|Integer:id=7", Obj(legacy.convertToEvent()).getName() + "|" + Fields(Obj(legacy.convertToEvent())));
+            Assert.Equal("host|Integer:id=7", Obj(legacy.convertToResult()).getName() + "|" + Fields(Obj(legacy.convertToResult())));
+        }
+
+        // The version is written and read with a point whatever the thread's culture.
+        [Fact]
+        public void Version_IsWrittenAndReadTheSameUnderACommaDecimalCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string xml = new Packet("A1", Event(2.2f), 2.2f).toXML();
+                Assert.StartsWith("<connector name=\"A1\" version=\"2.2\"><connector-bundle", xml);
+                var p = new Packet();
+                p.fromstring(xml);
+                Assert.Equal(2.2f, p.getVersionAsFloat());
+                Assert.Equal("customer", Obj(All<EventPacket>(p.getMessagePacketIterator()).Single()).getName());
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

@@ -29,6 +29,19 @@ namespace QuaroRix.Tests
             return frm;
         }
 
+        /// <summary>Runs a statement on the stand-in with positional (?) values.</summary>
+        static void Sql(string sql, params string[] values)
+        {
+            using (var cn = new OdbcConnection("Dsn=" + Dsn + ";Uid=dormenex;Pwd=dormenex"))
+            {
+                cn.Open();
+                var cmd = new OdbcCommand(sql, cn);
+                foreach (string value in values)
+                    cmd.Parameters.AddWithValue("?", value);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
         [Fact]
         public void OdbcHelper_FindsTheStandInDsnAndItsDriver()
         {
@@ -36,6 +49,7 @@ namespace QuaroRix.Tests
             Assert.Contains(ODBCHelper.GetODBCDrivers(), d => d.GetODBCDriverName() == Driver);
             Assert.Equal(Driver, ODBCHelper.GetSystemDSN(Dsn).GetDSNDriverName());
             Assert.Null(ODBCHelper.GetSystemDSN("NO-SUCH-DSN"));
+            Assert.Null(ODBCHelper.OpenComplexSubKey(Microsoft.Win32.Registry.LocalMachine, @"SOFTWARE\NO-SUCH-KEY\ODBC\", false));
         }
 
         [Fact]
@@ -68,6 +82,11 @@ namespace QuaroRix.Tests
                 // A history DSN that is not registered is reported and the rest goes on.
                 said = Ui.Dialogs(() => frm.SaveSettings(Dsn, "dormenex", "dormenex", "NO-SUCH-DSN", "", "", Settings.Default.ServerURL));
                 Assert.Contains("\"NO-SUCH-DSN\" is not a registered system DSN", said.Single());
+
+                // With the history data source left empty, a history query asks for the settings.
+                frm.SaveSettings(Dsn, "dormenex", "dormenex", "", "", "", Settings.Default.ServerURL);
+                said = Ui.Dialogs(() => Database.GetHistoryDataset("select 1"));
+                Assert.Equal(new[] { "Database settings not set.", "SettingsForm" }, said.Take(2));
                 frm.Dispose();
             });
         }
@@ -165,32 +184,51 @@ namespace QuaroRix.Tests
         }
 
         [Fact]
+        public void HitCounts_TakeOnlyTheRulesOwnRows_AndAnyNumberOfThem()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Connected();
+                var order = (DORMENEXBundle)frm.obj_Project.arr_Events["EB-ORDER"];
+                var filter = (DORMENEXFilter)frm.obj_Project.arr_Filters["FL-CONFIRMED"];
+                string busy = "EB-" + Guid.NewGuid().ToString("N");
+                string before = DateTime.Now.AddHours(-2).ToString("yyyy-MM-dd HH:mm:ss");
+                // An order that only Confirm Order evaluated, another rule run on a paid order whose
+                // filter passed, and an event with more than 32767 instances.
+                try
+                {
+                    Sql("insert into history_event values ('EI-T1', 'EB-ORDER', 'STREAM-T', ?)", before);
+                    Sql("insert into history_rule values ('EI-T1', 'R-CONFIRM', 'STREAM-T', ?)", before);
+                    Sql("insert into history_rule values ('EI-A05', 'R-OTHER', 'STREAM-A', ?)", before);
+                    Sql("insert into history_event select cast(? as varchar) || g, ?, 'STREAM-T', ? from generate_series(1, 32768) g", busy, busy, before);
+                    Sql("insert into history_rule select cast(? as varchar) || g, 'R-BUSY', 'STREAM-T', ? from generate_series(1, 32768) g", busy, before);
+                    var counts = new int[4];
+                    var said = Ui.Dialogs(() => counts = new[] { order.GetTotalNumberOfHits("R-CONFIRM", "", ""), order.GetTotalNumberOfHits("R-CREDIT", "", ""),
+                        filter.GetTotalNumberOfHits("R-SHIP", ""), new DORMENEXBundle(busy, "Busy") { Type = "Event" }.GetTotalNumberOfHits("R-BUSY", "", "") });
+                    Assert.Empty(said);
+                    Assert.Equal(new[] { 6, 5, 4, 32768 }, counts);
+                }
+                finally
+                {
+                    Sql("delete from history_rule where event_instance_id = 'EI-T1' or rule_id in ('R-OTHER', 'R-BUSY')");
+                    Sql("delete from history_event where instance_id = 'EI-T1' or event_id = ?", busy);
+                }
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
         public void GetLineData_CountsTheEventsOfEachIntervalOfThePastMinute()
         {
             Ui.Run(() =>
             {
                 var frm = Connected(false);
                 string id = "EB-" + Guid.NewGuid().ToString("N");
-                using (var cn = new OdbcConnection("Dsn=" + Dsn + ";Uid=dormenex;Pwd=dormenex"))
-                {
-                    cn.Open();
-                    foreach (int ago in new[] { 1, 2, 40, 120 })
-                    {
-                        var cmd = new OdbcCommand("insert into history_event (instance_id, event_id, stream_id, done_time) values (?, ?, 'STREAM-T', ?)", cn);
-                        cmd.Parameters.AddWithValue("?", Guid.NewGuid().ToString());
-                        cmd.Parameters.AddWithValue("?", id);
-                        cmd.Parameters.AddWithValue("?", DateTime.Now.AddSeconds(-ago).ToString("yyyy-MM-dd HH:mm:ss"));
-                        cmd.ExecuteNonQuery();
-                    }
-                }
+                foreach (int ago in new[] { 1, 2, 40, 120 })
+                    Sql("insert into history_event (instance_id, event_id, stream_id, done_time) values (?, ?, 'STREAM-T', ?)",
+                        Guid.NewGuid().ToString(), id, DateTime.Now.AddSeconds(-ago).ToString("yyyy-MM-dd HH:mm:ss"));
                 var points = new ChartDataItem(id, "Test", "Event", Color.Red).GetLineData(20, 60).Cast<PointF>().ToList();
-                using (var cn = new OdbcConnection("Dsn=" + Dsn + ";Uid=dormenex;Pwd=dormenex"))
-                {
-                    cn.Open();
-                    var cmd = new OdbcCommand("delete from history_event where event_id = ?", cn);
-                    cmd.Parameters.AddWithValue("?", id);
-                    cmd.ExecuteNonQuery();
-                }
+                Sql("delete from history_event where event_id = ?", id);
                 Assert.Equal(20, points.Count);
                 Assert.Equal(Enumerable.Range(0, 20).Select(i => (float)i), points.Select(p => p.X));
                 Assert.Equal(2, points[19].Y);

@@ -3,7 +3,11 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml;
 using QuaroRix.DORMENEXControls;
 using QuaroRix.DORMENEXObjects;
 using QuaroRix.Forms;
@@ -49,6 +53,49 @@ namespace QuaroRix.Tests
                 Assert.Equal("Order Handling", flow.obj_Flow.Name);
                 Assert.Equal(3, Ui.Find<ListBox>(frm, "lst_Events").Items.Count);
                 Assert.EndsWith(" *", frm.Text);
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
+        public void ImportProjectFile_WithAssetsOfAnotherEngine_LoadsTheRest()
+        {
+            Ui.Run(() =>
+            {
+                // Check Credit's action and Ship Paid Order's filter belong to another engine, so
+                // they are skipped: Log Credit Result's event loses its base action and Ship Paid
+                // Order its filter.
+                var doc = new XmlDocument();
+                doc.Load(Ui.Sample);
+                ((XmlElement)doc.SelectSingleNode("//action-bundle[@id='AB-CREDIT']")).SetAttribute("engine", "Other");
+                ((XmlElement)doc.SelectSingleNode("//filter[@id='FL-CONFIRMED']")).SetAttribute("engine", "Other");
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+                doc.Save(file);
+                var frm = Ui.NewMainForm(false);
+                var said = Ui.Dialogs(() => frm.ImportProjectFile(file));
+                File.Delete(file);
+
+                Assert.StartsWith("GetRule:", said.Single());
+                var rules = Ui.Find<Control>(frm, "pnl_Rules").Controls.Cast<IPPreview>();
+                Assert.Equal(new[] { "Confirm Order", "Log Credit Result" }, rules.Select(t => t.obj_Rule.Name));
+                Assert.Equal("Order Handling", Ui.Find<Control>(frm, "pnl_Flows").Controls.Cast<IPPreview>().Single().obj_Flow.Name);
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
+        public void TabStrip_ScrolledAndAllClosed_ShowsTheNextTabFirst()
+        {
+            Ui.Run(() =>
+            {
+                var frm = Ui.NewMainForm(false);
+                var tabs = Ui.Find<MainTabs>(frm, "obj_MainTabs");
+                for (int i = 0; i < 12; i++)
+                    frm.AddTab("A scheme with a long name " + i, true);
+                Assert.True(tabs.arr_Tabs.Cast<TopTab>().Any(t => t.Left < 0));
+                tabs.CloseAllTabs();
+                frm.AddTab("Next", true);
+                Assert.Equal(0, tabs.GetSelectedTab().Left);
                 frm.Dispose();
             });
         }
@@ -149,6 +196,12 @@ namespace QuaroRix.Tests
                 var mail = confirm.GetActions().Values.Cast<DORMENEXBundle>().Single(b => b.ID == "AB-MAIL");
                 var payment = ship.GetEvent();
 
+                // A loose reference action dropped on a loose action of another name builds nothing.
+                var audit = confirm.GetActions().Values.Cast<DORMENEXBundle>().Single(b => b.ID == "AB-AUDIT");
+                DragOnto(space, (DORMENEXBundle)ship.GetReferenceObjects()["AB-MAIL"], audit);
+                Assert.Empty(space.obj_CurrentScheme.GetSteps());
+                Assert.Null(audit.GetStep());
+
                 DragOnto(space, mail, payment);
                 var step = space.obj_CurrentScheme.GetSteps().Values.Cast<DORMENEXRule>().Single();
                 Assert.Equal("Step", step.Type);
@@ -197,6 +250,22 @@ namespace QuaroRix.Tests
                 window.ResetZoom();
                 Assert.Equal(1, scheme.Scale);
                 Assert.Equal(0, scheme.PanX);
+
+                // At scale 2 and pan -100 the view starts at world X 100; with Pan on, a left drag
+                // of 100 pixels on the empty canvas pans by 50.
+                scheme.Scale = 2;
+                scheme.PanX = -100;
+                var canvas = Ui.Field<Control>(space, "pnl_Main");
+                canvas.Refresh();
+                Application.DoEvents();
+                Assert.Equal(100, Ui.Field<RectangleF>(space, "rect_CurrentViewBounds").X);
+                space.bln_Pan = true;
+                Ui.Mouse(space, "pnl_Main_MouseMove", MouseButtons.None, 5, 1000);
+                Ui.Mouse(space, "pnl_Main_MouseDown", MouseButtons.Left, 5, 1000);
+                Ui.Mouse(space, "pnl_Main_MouseMove", MouseButtons.Left, 105, 1000);
+                Assert.Equal(-50, scheme.PanX);
+                space.bln_Pan = false;
+                window.ResetZoom();
 
                 string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
                 window.SaveSnapshot(space.GetCurrentFlowImage(), file);
@@ -338,6 +407,56 @@ namespace QuaroRix.Tests
                 Assert.Contains("Method=Card", names.Cast<string>());
                 Assert.DoesNotContain(names.Cast<string>(), n => n.StartsWith("OrderId"));
                 Assert.Contains(names.Cast<string>(), n => n.StartsWith("Captured=False"));
+                frm.Dispose();
+            });
+        }
+
+        [Fact]
+        public void SendEventForm_WhenOnlyTheSecondTryGoesThrough_SaysSent()
+        {
+            // A relay in front of the SOAP stand-in that fails the first call and passes the next.
+            string standIn = (string)QuaroRix.Properties.Settings.Default.Properties["ServerURL"].DefaultValue;
+            var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var relay = new HttpListener();
+            relay.Prefixes.Add(url);
+            relay.Start();
+            int calls = 0;
+            Task.Run(() =>
+            {
+                var first = relay.GetContext();
+                calls++;
+                first.Response.StatusCode = 503;
+                first.Response.Close();
+                var second = relay.GetContext();
+                calls++;
+                string body = new StreamReader(second.Request.InputStream).ReadToEnd();
+                using (var client = new WebClient())
+                {
+                    client.Headers["Content-Type"] = "text/xml; charset=utf-8";
+                    client.Headers["SOAPAction"] = "\"\"";
+                    byte[] reply = client.UploadData(standIn, Encoding.UTF8.GetBytes(body));
+                    second.Response.ContentType = "text/xml; charset=utf-8";
+                    second.Response.OutputStream.Write(reply, 0, reply.Length);
+                }
+                second.Response.Close();
+            });
+            Ui.Run(() =>
+            {
+                var frm = Ui.NewMainForm();
+                var form = new SendEventForm();
+                form.obj_CurrentBundle = (DORMENEXBundle)frm.obj_Project.arr_Events["EB-PAYMENT"];
+                form.Show();
+                Application.DoEvents();
+                QuaroRix.Properties.Settings.Default.ServerURL = url;
+                var said = Ui.Dialogs(() => Ui.Call(form, "btn_Send_Click", null, EventArgs.Empty));
+                QuaroRix.Properties.Settings.Default.ServerURL = standIn;
+                relay.Stop();
+                Assert.Equal(2, calls);
+                Assert.Equal(new[] { "Event sent successfully." }, said);
+                Assert.Contains("Payment Received", new IxleVan.SOAP.SOAPInterface(standIn).queryActionEvent("Payment Gateway"));
                 frm.Dispose();
             });
         }

@@ -66,6 +66,11 @@ namespace IxleVan.WelroLiaPacket
 			// Type only affects parsing in the target constructor when the version is above 2.0.
 			el.SetAttribute(Packet.Tag.TYPE, Packet.Attributes.EVENT);
 			EventPacket evp = new EventPacket(el, getVersion());
+			// Below 2.2 the objects are written as action-object elements, which the event parser
+			// does not read, so they are read here.
+			if (getVersion() < 2.2)
+				foreach (XmlElement obj in el.GetElementsByTagName(Packet.Tag.ACTIONOBJECT))
+					evp.addEventObject(new EventPacketObject(obj, getVersion()));
 			return evp;
 		}
 
@@ -76,6 +81,9 @@ namespace IxleVan.WelroLiaPacket
 			XmlElement el = doc.DocumentElement;
 			el.SetAttribute(Packet.Tag.TYPE, Packet.Attributes.RESULT);
 			ResultPacket epacket = new ResultPacket(el, getVersion());
+			if (getVersion() < 2.2)
+				foreach (XmlElement obj in el.GetElementsByTagName(Packet.Tag.ACTIONOBJECT))
+					epacket.addResultObject(new ResultPacketObject(obj, getVersion()));
 			return epacket;
 		}
 

@@ -43,7 +43,10 @@ namespace IxleVan.WelroLiaPacket
 						PacketField fld = new PacketField((System.Xml.XmlElement)actionFields[i]);
 						m_fields.Add(fld);
 					}
-					catch{}
+					catch (Exception e)
+					{
+						throw new Exception("ActionPacketObject: Error parsing field: " + e.Message, e);
+					}
 				}
 			}
 		}

@@ -78,7 +78,7 @@ namespace IxleVan.WelroLiaPacket
 				{
 					// If defaultVersion is below 2.2, this reads connector objects while toXML
 					// writes the older tags.
-					setVersion(float.Parse(Packet.defaultVersion));
+					setVersion(float.Parse(Packet.defaultVersion, System.Globalization.CultureInfo.InvariantCulture));
 					eventobjs = myevent.GetElementsByTagName(Packet.Tag.CONNECTOROBJECT);
 				}
 

@@ -31,8 +31,7 @@ namespace IxleVan.WelroLiaPacket
 			{
 				for(int i=0;i<numFields;i++)
 				{
-					// Unlike ActionPacketObject, a bad field here throws and aborts the whole
-					// packet parse.
+					// A bad field throws and aborts the whole packet parse.
 					PacketField fld = new PacketField((System.Xml.XmlElement)eventFields[i]);
 					m_fields.Add(fld);
 				}

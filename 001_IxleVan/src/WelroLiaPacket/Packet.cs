@@ -71,9 +71,8 @@ namespace IxleVan.WelroLiaPacket
             setName(defaultName);
             setType("Action");
             setSystem(defaultSystem);
-            // float.ToString uses the current culture, and getVersionAsFloat parses with the same
-            // culture, so the round trip holds on one thread's culture.
-            setVersion(version.ToString());
+            // Written and parsed with the invariant culture, so peers read a point decimal.
+            setVersion(version.ToString(System.Globalization.CultureInfo.InvariantCulture));
             setTimestamp(DateTime.UtcNow);                      
             setLoginfo(defaultLoginfo);            
             // Unlike the event constructor there is no null check here, so ap must be non-null for
@@ -86,7 +85,7 @@ namespace IxleVan.WelroLiaPacket
             setName(AdapterName);
             setType("Event");
             setSystem(defaultSystem);
-            setVersion(version.ToString());
+            setVersion(version.ToString(System.Globalization.CultureInfo.InvariantCulture));
             setTimestamp(DateTime.UtcNow);           
             setLoginfo(defaultLoginfo);            
             if (ep != null)
@@ -110,11 +109,11 @@ namespace IxleVan.WelroLiaPacket
             return retDoc;
         }
         /// <summary>
-        /// Throws FormatException if the version text is not a number in the current culture.
+        /// Throws FormatException if the version text is not a number in the invariant culture.
         /// </summary>
         public float getVersionAsFloat()
         {
-            return System.Convert.ToSingle(m_adapterVersion);
+            return System.Convert.ToSingle(m_adapterVersion, System.Globalization.CultureInfo.InvariantCulture);
         }
         public System.Collections.IEnumerator getMessagePacketIterator()
         {
@@ -190,7 +189,7 @@ namespace IxleVan.WelroLiaPacket
         {
             // 'T' is not a format specifier, so it is written literally. The zzz part appends the
             // UTC offset as sign, hours and minutes.
-            return m_timestamp.ToString("yyyy-MM-ddTHH:mm:sszzzz");
+            return m_timestamp.ToString("yyyy-MM-ddTHH:mm:sszzzz", System.Globalization.CultureInfo.InvariantCulture);
         }
         public DateTime getTimestamp()
         {

@@ -153,7 +153,9 @@ namespace QuaroRix.Charting
                         }
                         pth_ = new GraphicsPath();
                         pth_.AddLines(pnt_Points);
-                        gfx.DrawPath(new Pen(cdi.DataColor), pth_);
+                        using (Pen pen_Line = new Pen(cdi.DataColor))
+                            gfx.DrawPath(pen_Line, pth_);
+                        pth_.Dispose();
                     }
                 }
                 idx = 0;
@@ -161,11 +163,15 @@ namespace QuaroRix.Charting
                 {
                     // Labels are stacked 12 pixels apart and centred vertically as a block,
                     // starting half the block height above the middle.
-                    gfx.DrawString(chi.Name, fnt_Data, new SolidBrush(chi.DataColor), new Rectangle(0, (this.Height / 2) - (arr_Used.Count * 6) + (idx * 12), this.Width, this.Height), sfmt_Default);
+                    using (SolidBrush br_Label = new SolidBrush(chi.DataColor))
+                        gfx.DrawString(chi.Name, fnt_Data, br_Label, new Rectangle(0, (this.Height / 2) - (arr_Used.Count * 6) + (idx * 12), this.Width, this.Height), sfmt_Default);
                     idx++;
                 }
 
-                gfx.DrawRectangle(new Pen(Globals.ThemeColor), new Rectangle(rct_Area.X - 2, rct_Area.Y - 2, rct_Area.Width + 3, rct_Area.Height + 3)); 
+                using (Pen pen_Border = new Pen(Globals.ThemeColor))
+                    gfx.DrawRectangle(pen_Border, new Rectangle(rct_Area.X - 2, rct_Area.Y - 2, rct_Area.Width + 3, rct_Area.Height + 3));
+                fnt_Data.Dispose();
+                sfmt_Default.Dispose();
             }
         }
 
@@ -181,7 +187,10 @@ namespace QuaroRix.Charting
             e.Graphics.FillRectangle(Brushes.White, rct_Default);
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             sfmt_Default.Alignment = StringAlignment.Center;
-            e.Graphics.DrawString("Event Activity (Past Minute)", fnt_Title, new SolidBrush(Globals.ThemeColor), rct_Default, sfmt_Default);
+            using (SolidBrush br_Title = new SolidBrush(Globals.ThemeColor))
+                e.Graphics.DrawString("Event Activity (Past Minute)", fnt_Title, br_Title, rct_Default, sfmt_Default);
+            fnt_Title.Dispose();
+            sfmt_Default.Dispose();
             this.PaintGraph(e.Graphics);
         }
         #endregion

@@ -101,9 +101,10 @@ namespace QuaroRix.DORMENEXControls
             gfx.CompositingQuality = CompositingQuality.HighQuality;
             gfx.InterpolationMode = InterpolationMode.HighQualityBicubic;
 
-            gfx.FillRectangle(new SolidBrush(Color.White), bounds);
+            gfx.FillRectangle(Brushes.White, bounds);
 
             PaintCurrentFlow(gfx, bounds);
+            gfx.Dispose();
 
             return bmp;
         }
@@ -112,6 +113,7 @@ namespace QuaroRix.DORMENEXControls
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             // Each wheel notch zooms by 0.05 around the cursor position, given in control pixels.
+            if (obj_CurrentScheme == null) return;
             if (e.Delta > 0) obj_CurrentScheme.ZoomIn(0.05, Width, Height, e.X, e.Y);
             else obj_CurrentScheme.ZoomOut(0.05, Width, Height, e.X, e.Y);
             pnl_Main.Invalidate();
@@ -148,6 +150,7 @@ namespace QuaroRix.DORMENEXControls
             }
 
             // Transform Graphics
+            mx.Dispose();
             mx = new Matrix();
             // Matrix calls prepend by default, so the translate runs before the scale. Pan is
             // therefore in world units and is multiplied by Scale on screen. Mouse code relies on
@@ -273,12 +276,18 @@ namespace QuaroRix.DORMENEXControls
                 gfx.DrawRectangle(ThemeLightColorPen, selectionBounds);
             }
             if (bln_Selecting) gfx.DrawRectangle(ForeColorPen, rect_Selection);                                   
+            ThemeColorPen.Dispose();
+            ThemeLightColorPen.Dispose();
+            ForeColorPen.Dispose();
+            gridPen.Dispose();
+            mx.Dispose();
 
             // The region bounds feed the scroll bar ranges. A 1x1 rectangle stands in when the
             // scheme returns no region, so the ranges stay valid.
             if (rgn != null)
             {
                 renderBounds = rgn.GetBounds(gfx);
+                rgn.Dispose();
                 return renderBounds;
             }
             else
@@ -302,7 +311,7 @@ namespace QuaroRix.DORMENEXControls
                 {
                     while (int_Snap < -int_SnapWidth) int_Snap = int_Snap + int_SnapWidth;
                     int_Pos = int_Pos - int_Snap;
-                    if (int_Snap < -int_SnapWidth / 2) int_Pos = int_Pos + int_SnapWidth;
+                    if (int_Snap < -int_SnapWidth / 2) int_Pos = int_Pos - int_SnapWidth;
                     return int_Pos;
                 }
 
@@ -366,6 +375,7 @@ namespace QuaroRix.DORMENEXControls
                         }
 
                         e.Graphics.DrawImage(bmp, new Rectangle(x, y, (int) (pnl_DrawingPreview.Width * w), (int) (pnl_DrawingPreview.Height * h)));
+                        bmp.Dispose();
                     }
                 }
             }
@@ -374,6 +384,7 @@ namespace QuaroRix.DORMENEXControls
             {
                 Globals.ThrowError(er, MethodInfo.GetCurrentMethod().Name);
             }
+            gradBrush.Dispose();
         }
         private void btn_DeleteRule_Click(object sender, EventArgs e)
         {
@@ -549,6 +560,7 @@ namespace QuaroRix.DORMENEXControls
                     if (bln_ShowStats) backgroundBrush = new LinearGradientBrush(rect, Color.White, Color.LightGoldenrodYellow, 90f);
                     else backgroundBrush = new LinearGradientBrush(rect, Color.White, Color.Silver, 90f);
                     e.Graphics.FillRectangle(backgroundBrush, rect);
+                    backgroundBrush.Dispose();
 
                     // Temp Stuff
                     ForeColorPen.DashStyle = DashStyle.Custom;
@@ -568,8 +580,8 @@ namespace QuaroRix.DORMENEXControls
                         // Paint Drawing Space
                         bounds = PaintCurrentFlow(e.Graphics, new Rectangle(0, 0, Width, Height));
                         // The visible area in world units. Example: with PanX = -100 and Scale = 2
-                        // it starts at world X 50 and is Width/2 wide.
-                        rect_CurrentViewBounds = (RectangleF) new Rectangle(-Convert.ToInt32(obj_CurrentScheme.PanX / obj_CurrentScheme.Scale), -Convert.ToInt32(obj_CurrentScheme.PanY / obj_CurrentScheme.Scale), Convert.ToInt32(Width / obj_CurrentScheme.Scale), Convert.ToInt32(Height / obj_CurrentScheme.Scale));
+                        // it starts at world X 100 and is Width/2 wide.
+                        rect_CurrentViewBounds = (RectangleF) new Rectangle(-obj_CurrentScheme.PanX, -obj_CurrentScheme.PanY, Convert.ToInt32(Width / obj_CurrentScheme.Scale), Convert.ToInt32(Height / obj_CurrentScheme.Scale));
 
                         // Update DrawingSpace ScrollBars
                         Rectangle visObj = new Rectangle(Convert.ToInt32(bounds.X - obj_CurrentScheme.PanX * obj_CurrentScheme.Scale), Convert.ToInt32(bounds.Y - obj_CurrentScheme.PanY * obj_CurrentScheme.Scale), Convert.ToInt32(bounds.Width * obj_CurrentScheme.Scale), Convert.ToInt32(bounds.Height * obj_CurrentScheme.Scale));
@@ -611,6 +623,14 @@ namespace QuaroRix.DORMENEXControls
             catch (Exception er)
             {
                 Globals.ThrowError(er, MethodInfo.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                ThemeColorPen.Dispose();
+                ThemeLightColorPen.Dispose();
+                ForeColorPen.Dispose();
+                LightPen.Dispose();
+                mx.Dispose();
             }
         }
 
@@ -1382,9 +1402,9 @@ namespace QuaroRix.DORMENEXControls
                                 rl = new DORMENEXRule(Globals.GetNewGUID(), "Step");
                                 rl.Type = "Step";
                                 rl.Width = 300;
-                                obj_CurrentScheme.AddStep(rl);
                                 if (actMouseOver.Name == actSelected.Name || actMouseOver.Type != actSelected.Type)
                                 {
+                                    obj_CurrentScheme.AddStep(rl);
                                     if (actMouseOver.Type == "Event") rl.SetPosition(actMouseOver.X, actMouseOver.Y - 40);
                                     else rl.SetPosition(actMouseOver.X, actMouseOver.Y);
                                     if (actSelected.Type == "Event") rl.AddStepEvent(actSelected);
@@ -1456,6 +1476,7 @@ namespace QuaroRix.DORMENEXControls
         {
             // Moving the bar by +10 shifts PanX by -10, so content moves opposite to the thumb.
             // Refresh repaints at once, while dragging.
+            if (obj_CurrentScheme == null) return;
             obj_CurrentScheme.PanX = obj_CurrentScheme.PanX + (e.OldValue - e.NewValue);
             Refresh();
         }
@@ -1463,6 +1484,7 @@ namespace QuaroRix.DORMENEXControls
         private void vScrollBar1_Scroll(object sender, ScrollEventArgs e)
         {
             // Same rule for the vertical axis.
+            if (obj_CurrentScheme == null) return;
             obj_CurrentScheme.PanY = obj_CurrentScheme.PanY + (e.OldValue - e.NewValue);
             Refresh();
         }

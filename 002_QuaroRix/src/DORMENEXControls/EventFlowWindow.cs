@@ -208,6 +208,7 @@ namespace QuaroRix.DORMENEXControls
             temp_Rectangle = new Rectangle(0, toolStrip1.Height / 3, toolStrip1.Width, toolStrip1.Height * 2 / 3 + 6);
             LinearGradientBrush brush = new LinearGradientBrush(temp_Rectangle, Color.White, Globals.ThemeColor, 90);
             e.Graphics.FillRectangle(brush, temp_Rectangle);
+            brush.Dispose();
 
         }
         private void btn_SaveSnapshot_Click(object sender, EventArgs e)
@@ -224,6 +225,8 @@ namespace QuaroRix.DORMENEXControls
             {
                 SaveSnapshot(temp_Image, obj_SaveFileDialog.FileName);
             }
+            obj_SaveFileDialog.Dispose();
+            temp_Image.Dispose();
         }
         /// <summary>
         /// Saves the image as a JPEG file; a new bitmap would otherwise be written as PNG.

@@ -129,6 +129,8 @@ namespace QuaroRix.DORMENEXControls
                         obj_Rule.InitializePositions(ip_Rec);
                         obj_Rule.DrawRule(g1, false, "", new Hashtable(), true);
                         e.Graphics.DrawImage(ip_Image, obj_Rec);
+                        g1.Dispose();
+                        ip_Image.Dispose();
                     }
 
                 }
@@ -140,17 +142,25 @@ namespace QuaroRix.DORMENEXControls
                         obj_Scheme = obj_Flow.GetMonitorScheme().Clone();
                         canvas = obj_Scheme.GetPreviewImage(new Rectangle(0, 0, 1, 1));
                         e.Graphics.DrawImage(canvas, new Rectangle(0, 0, this.Width, this.Height));
+                        canvas.Dispose();
                     }
                 }
 
-                e.Graphics.DrawRectangle(new Pen(Globals.ThemeColor), obj_Rec);
+                using (Pen obj_Pen = new Pen(Globals.ThemeColor))
+                    e.Graphics.DrawRectangle(obj_Pen, obj_Rec);
                 if (bln_RuleUsed)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(150, 150, 150, 150)), obj_Rec);
+                    using (SolidBrush obj_Overlay = new SolidBrush(Color.FromArgb(150, 150, 150, 150)))
+                        e.Graphics.FillRectangle(obj_Overlay, obj_Rec);
+                obj_Brush.Dispose();
 
             }
             catch (Exception ex)
             {
                 Globals.ThrowError(ex, MethodBase.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                obj_Matrix.Dispose();
             }
         }
 

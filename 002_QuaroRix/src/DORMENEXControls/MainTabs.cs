@@ -109,6 +109,7 @@ namespace QuaroRix.DORMENEXControls
             e.Graphics.DrawLine(pen, new Point(0, 0), new Point(0, this.Height - 1));
             e.Graphics.DrawLine(pen, new Point(0, this.Height - 1), new Point(this.Width - 1, this.Height - 1));
             e.Graphics.DrawLine(pen, new Point(this.Width - 1, this.Height - 1), new Point(this.Width - 1, 0));
+            pen.Dispose();
         }
         #endregion
         #region " Clean Up"
@@ -288,6 +289,7 @@ namespace QuaroRix.DORMENEXControls
             int int_Width = (obj_Tab.Width - int_TabOverlap);
            
             pnl_Main.Controls.Remove(obj_Tab.obj_Control);
+            obj_Tab.obj_Control.Dispose();
             arr_Tabs.Remove(obj_Tab.ID);
             for (int i = 1; i <= arr_Tabs.Count ; i++)
             {
@@ -303,6 +305,12 @@ namespace QuaroRix.DORMENEXControls
             {
                 obj_Tab = (TopTab)arr_Tabs[arr_Tabs.Count];
                 ChangeTabs(obj_Tab.ID);
+            }
+            else
+            {
+                // With no tabs left, the next tab is laid out from the first position again.
+                int_StartTab = 1;
+                bln_IsOverlap = false;
             }
 
             // When nothing is overflowing, scroll back one step so tabs fill the space freed by
@@ -519,7 +527,7 @@ namespace QuaroRix.DORMENEXControls
             l_Pen = new Pen(Globals.ThemeColor);
             if (arr_Tabs.Count > 0)
             {
-                e.Graphics.FillRectangle(new System.Drawing.Drawing2D.LinearGradientBrush(obj_Rec, Color.White, Globals.ThemeColor, 45f), obj_Rec);
+                using (Brush obj_Brush = new System.Drawing.Drawing2D.LinearGradientBrush(obj_Rec, Color.White, Globals.ThemeColor, 45f)) e.Graphics.FillRectangle(obj_Brush, obj_Rec);
                 e.Graphics.DrawLine(Pens.White, obj_Rec.X + 2, obj_Rec.Y + 2, obj_Rec.X + obj_Rec.Width - 2, obj_Rec.Y + obj_Rec.Height - 2);
                 e.Graphics.DrawLine(Pens.White, obj_Rec.X + 2, obj_Rec.Y + obj_Rec.Height - 2, obj_Rec.X + obj_Rec.Width - 2, obj_Rec.Y + 2);
             }
@@ -533,16 +541,17 @@ namespace QuaroRix.DORMENEXControls
             {
                 if (reg_MouseOverRegion == reg_CloseButton && arr_Tabs.Count > 0)
                 {
-                    e.Graphics.FillRectangle(new System.Drawing.Drawing2D.LinearGradientBrush(obj_Rec, Globals.ThemeColor, Color.White, 45f), obj_Rec);
+                    using (Brush obj_Brush = new System.Drawing.Drawing2D.LinearGradientBrush(obj_Rec, Globals.ThemeColor, Color.White, 45f)) e.Graphics.FillRectangle(obj_Brush, obj_Rec);
                     e.Graphics.DrawLine(Pens.White, obj_Rec.X + 2, obj_Rec.Y + 2, obj_Rec.X + obj_Rec.Width - 2, obj_Rec.Y + obj_Rec.Height - 2);
                     e.Graphics.DrawLine(Pens.White, obj_Rec.X + 2, obj_Rec.Y + obj_Rec.Height - 2, obj_Rec.X + obj_Rec.Width - 2, obj_Rec.Y + 2);
                     e.Graphics.DrawRectangle(Pens.White, obj_Rec);
                 }
             }
 
+            l_Pen.Dispose();
             l_Pen = new Pen(Globals.ThemeColor);
             if (int_StartTab > 1)
-                e.Graphics.FillPath(new System.Drawing.Drawing2D.LinearGradientBrush(obj_LeftArrow.GetBounds(), Color.White, Globals.ThemeColor, 45f), obj_LeftArrow);
+                using (Brush obj_Brush = new System.Drawing.Drawing2D.LinearGradientBrush(obj_LeftArrow.GetBounds(), Color.White, Globals.ThemeColor, 45f)) e.Graphics.FillPath(obj_Brush, obj_LeftArrow);
             else
                 e.Graphics.FillPath(Brushes.White, obj_LeftArrow);
 
@@ -551,12 +560,12 @@ namespace QuaroRix.DORMENEXControls
             {
                 if (reg_MouseOverRegion == reg_MoveLeftButton && int_StartTab > 1)
                 {
-                    e.Graphics.DrawPath(new Pen(Color.White), obj_LeftArrow);
+                    e.Graphics.DrawPath(Pens.White, obj_LeftArrow);
                 }
             }
 
             if (bln_IsOverlap)
-                e.Graphics.FillPath(new System.Drawing.Drawing2D.LinearGradientBrush(obj_RightArrow.GetBounds(), Color.White, Globals.ThemeColor, 45f), obj_RightArrow);
+                using (Brush obj_Brush = new System.Drawing.Drawing2D.LinearGradientBrush(obj_RightArrow.GetBounds(), Color.White, Globals.ThemeColor, 45f)) e.Graphics.FillPath(obj_Brush, obj_RightArrow);
             else
                 e.Graphics.FillPath(Brushes.White, obj_RightArrow);
 
@@ -565,13 +574,21 @@ namespace QuaroRix.DORMENEXControls
             {
                 if (reg_MouseOverRegion == reg_MoveRightButton && bln_IsOverlap)
                 {
-                    e.Graphics.DrawPath(new Pen(Color.White), obj_RightArrow);
+                    e.Graphics.DrawPath(Pens.White, obj_RightArrow);
                 }
             }
             // Regions are rebuilt from this paint's geometry so that hit tests follow resizes.
+            // The old ones are only compared by reference after this, so they are released.
+            if (reg_CloseButton != null) reg_CloseButton.Dispose();
+            if (reg_MoveLeftButton != null) reg_MoveLeftButton.Dispose();
+            if (reg_MoveRightButton != null) reg_MoveRightButton.Dispose();
             reg_CloseButton = new Region(obj_Rec);
             reg_MoveLeftButton = new Region(obj_LeftArrow);
             reg_MoveRightButton = new Region (obj_RightArrow);
+            obj_LeftArrow.Dispose();
+            obj_RightArrow.Dispose();
+            d_Pen.Dispose();
+            l_Pen.Dispose();
         }
         private void pnl_Main_Paint(object sender, PaintEventArgs e)
         {
@@ -595,7 +612,9 @@ namespace QuaroRix.DORMENEXControls
                 Rectangle rec = new Rectangle(Convert.ToInt32(this.Bounds.Width / 2 - canvas.Width / 3), Convert.ToInt32(this.Bounds.Height / 2 - canvas.Height / 3), canvas.Width * 2 / 3, canvas.Height * 2 / 3);
                 e.Graphics.DrawImage(canvas,
                 rec);
+                canvas.Dispose();
             }
+            pen.Dispose();
         }
     }
 }

@@ -127,6 +127,8 @@ namespace QuaroRix.DORMENEXControls
             try
             {
 
+                if (gp_Tab != null)
+                    gp_Tab.Dispose();
                 gp_Tab = new GraphicsPath();
                 sz_Size = gfx_Dummy.MeasureString(str_Name, fnt_Label);
 
@@ -149,6 +151,12 @@ namespace QuaroRix.DORMENEXControls
             catch (Exception e)
             {
                 Globals.ThrowError(e, MethodBase.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                gfx_Dummy.Dispose();
+                bm_Dummy.Dispose();
+                fnt_Label.Dispose();
             }
         }
         /// <summary>
@@ -192,7 +200,8 @@ namespace QuaroRix.DORMENEXControls
                 // the tab so the tab covers it.
                 mt_Translate.Translate(4.0f, 0.0f);
                 gp_Shadow.Transform(mt_Translate);
-                gfx_Tab.FillPath(new SolidBrush(Color.FromArgb(100, 0, 0, 0)), gp_Shadow);
+                using (SolidBrush sb_Shadow = new SolidBrush(Color.FromArgb(100, 0, 0, 0)))
+                    gfx_Tab.FillPath(sb_Shadow, gp_Shadow);
                 gfx_Tab.FillPath(lgb_Background, gp_Tab);
                 gfx_Tab.DrawPath(p_Line, gp_Tab);
                 if (str_Mode == "Selected")
@@ -202,15 +211,24 @@ namespace QuaroRix.DORMENEXControls
                     gfx_Tab.DrawLine(p_Line, 0, int_SpaceHeight, int_X, int_SpaceHeight);
                     gfx_Tab.DrawLine(p_Line, int_X + int_Width, int_SpaceHeight, int_SpaceWidth, int_SpaceHeight);
                 }
-                gfx_Tab.DrawString(str_Name, fnt_Label, new SolidBrush(Color.Black), int_X + 38, 4);
+                using (SolidBrush sb_Text = new SolidBrush(Color.Black))
+                    gfx_Tab.DrawString(str_Name, fnt_Label, sb_Text, int_X + 38, 4);
                 if(img_Tab != null)
                     gfx_Tab.DrawImage(img_Tab, new Rectangle(int_X + 18, 4, 16, 16));
 
                 gfx_Tab.ResetTransform();
+                gp_Shadow.Dispose();
+                lgb_Background.Dispose();
             }
             catch (Exception e)
             {
                 Globals.ThrowError(e, MethodBase.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                p_Line.Dispose();
+                mt_Translate.Dispose();
+                fnt_Label.Dispose();
             }
         }
     }    

@@ -265,7 +265,6 @@ namespace QuaroRix.DORMENEXObjects
         public Region DrawBundle(Graphics gfx_Bundle, bool bln_ShowStats, string str_RuleID)
         {
 
-            // The fonts and string format are created per call and not disposed here.
             Font Font10 = new Font(Settings.Default.MainFont, 10, FontStyle.Regular, GraphicsUnit.Pixel);
             Font Italic10 = new Font(Settings.Default.MainFont, 10, FontStyle.Italic, GraphicsUnit.Pixel);
             StringFormat objFormat = new StringFormat();
@@ -342,6 +341,12 @@ namespace QuaroRix.DORMENEXObjects
                 rgn_Bundle.Union(str_TextPosition == "Bottom" ? new RectangleF(int_X - sz_Label.Width / 2, int_Y + 18, sz_Label.Width, sz_Label.Height + 2) : new RectangleF(int_X + 10, int_Y, sz_Label.Width, sz_Label.Height));
             }
             catch (Exception ex) { Globals.ThrowError(ex, System.Reflection.MethodBase.GetCurrentMethod().Name); }
+            finally
+            {
+                Font10.Dispose();
+                Italic10.Dispose();
+                objFormat.Dispose();
+            }
             return rgn_Bundle;
         }
 
@@ -351,6 +356,7 @@ namespace QuaroRix.DORMENEXObjects
             string SQL = "";
             string sqlEventInstance = "";
             string sqlStreamID = "";
+            string[] arr_Parameters = new string[0];
 
             try
             {
@@ -387,27 +393,27 @@ namespace QuaroRix.DORMENEXObjects
 
                     // Reference objects are counted across every rule: the join to history_rule
                     // only requires that some rule row exists for the instance, and no rule_id
-                    // filter is applied.
+                    // filter is applied. An ordinary event counts only the instances of its rule.
                     if (bln_ReferenceObject)
                         SQL = "select count(distinct instance_id) from history_event he, history_rule hr where hr.event_instance_id = he.instance_id and " + sqlEventInstance + sqlStreamID + " he.event_id = '" + EscapeSql(str_ID) + "'";
                     else
                         if (bln_SyntheticEvent)
                         SQL = "select count(distinct instance_id) from history_event he, history_rule hr where hr.event_instance_id = he.instance_id and " + sqlStreamID + " he.event_id = '" + EscapeSql(str_ID) + "'";
                     else
-                        SQL = "select count(distinct instance_id) from history_event he, history_rule hr where hr.event_instance_id = he.instance_id and " + sqlEventInstance + sqlStreamID + " he.event_id = '" + EscapeSql(str_ID) + "'";
+                    {
+                        SQL = "select count(distinct instance_id) from history_event he, history_rule hr where hr.event_instance_id = he.instance_id and hr.rule_id = ? and " + sqlEventInstance + sqlStreamID + " he.event_id = '" + EscapeSql(str_ID) + "'";
+                        arr_Parameters = new string[] { str_RuleID };
+                    }
 
                 }
 
                 
-                objData = Database.GetHistoryDataset(SQL);
+                objData = Database.GetHistoryDataset(SQL, arr_Parameters);
                 if (objData.Tables.Count > 0)
                 {
                     if (objData.Tables[0].Rows.Count > 0)
                     {
-                        // Convert.ToInt16 caps the count at 32767; a larger count throws
-                        // OverflowException, which is caught below and turns into a reported error
-                        // with a result of 0, not a saturated value.
-                        return Convert.ToInt16(objData.Tables[0].Rows[0].ItemArray[0]);
+                        return Convert.ToInt32(objData.Tables[0].Rows[0].ItemArray[0]);
                     }
                     else
                     {

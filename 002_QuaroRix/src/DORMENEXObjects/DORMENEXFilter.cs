@@ -195,11 +195,10 @@ namespace QuaroRix.DORMENEXObjects
                 DORMENEXBundle dormenex_Temp;
                 XmlNode xml_Temp;
 
-                // The "//" path searches the whole document, not only this filter's children, so
-                // the first matching element in the file is read.
-                if (xml_Filter.SelectSingleNode("//reference-objects") != null)
+                // The ".//" paths search only this filter's own elements.
+                if (xml_Filter.SelectSingleNode(".//reference-objects") != null)
                 {
-                    foreach (Object obj_Temp in xml_Filter.SelectSingleNode("//reference-objects").ChildNodes)
+                    foreach (Object obj_Temp in xml_Filter.SelectSingleNode(".//reference-objects").ChildNodes)
                     {
                         xml_Temp = (XmlNode)obj_Temp;
                         dormenex_Temp = new DORMENEXBundle(xml_Temp, arr_Steps);
@@ -209,9 +208,9 @@ namespace QuaroRix.DORMENEXObjects
                     }
                 }
 
-                if (xml_Filter.SelectSingleNode("//reference-bundles") != null)
+                if (xml_Filter.SelectSingleNode(".//reference-bundles") != null)
                 {
-                    foreach (Object obj_Temp in xml_Filter.SelectSingleNode("//reference-bundles").CloneNode(true).ChildNodes)
+                    foreach (Object obj_Temp in xml_Filter.SelectSingleNode(".//reference-bundles").CloneNode(true).ChildNodes)
                     {
                         xml_Temp = (XmlNode)obj_Temp;
                         dormenex_Temp = new DORMENEXBundle(xml_Temp.CloneNode(true), arr_Steps);
@@ -305,12 +304,13 @@ namespace QuaroRix.DORMENEXObjects
                 }
                 arr_Parameters.Add(str_ID);
                 arr_Parameters.Add(str_RuleID);
-                // DB2 has no TOP, so the same subquery is limited to one row with FETCH FIRST ROW
-                // ONLY.
+                // Each evaluation joins only its own rule's row, so other rules run on the same
+                // instance do not multiply it. DB2 has no TOP, so the same subquery is limited to
+                // one row with FETCH FIRST ROW ONLY.
                 if(Database.str_DriverName.Contains("DB2"))
-                    str_Query = "select count(*) from history_filter hf, history_rule hr where hr.event_instance_id = hf.event_instance_id and " + str_EventQuery + " hf.filter_id = ? and hf.rule_id in (select ma.id from maestro_asset ma where ma.name = (select ma2.name from maestro_asset ma2 where ma2.id = ? FETCH FIRST ROW ONLY))";                                            
+                    str_Query = "select count(*) from history_filter hf, history_rule hr where hr.event_instance_id = hf.event_instance_id and hr.rule_id = hf.rule_id and " + str_EventQuery + " hf.filter_id = ? and hf.rule_id in (select ma.id from maestro_asset ma where ma.name = (select ma2.name from maestro_asset ma2 where ma2.id = ? FETCH FIRST ROW ONLY))";                                            
                 else
-                    str_Query = "select count(*) from history_filter hf, history_rule hr where hr.event_instance_id = hf.event_instance_id and " + str_EventQuery + " hf.filter_id = ? and hf.rule_id in (select ma.id from maestro_asset ma where ma.name = (select top 1 ma2.name from maestro_asset ma2 where ma2.id = ?))";
+                    str_Query = "select count(*) from history_filter hf, history_rule hr where hr.event_instance_id = hf.event_instance_id and hr.rule_id = hf.rule_id and " + str_EventQuery + " hf.filter_id = ? and hf.rule_id in (select ma.id from maestro_asset ma where ma.name = (select top 1 ma2.name from maestro_asset ma2 where ma2.id = ?))";
                 
                 ds_Events = Database.GetHistoryDataset(str_Query, (string[])arr_Parameters.ToArray(typeof(string)));    
                 // count(*) always returns one row, so row 0 column 0 holds the total.

@@ -293,6 +293,7 @@ namespace QuaroRix.DORMENEXObjects
 						objDrawingRegion = rect_Region.Clone();
 					else
 						objDrawingRegion.Union(rect_Region);
+					rect_Region.Dispose();
 
 				}
 
@@ -305,6 +306,7 @@ namespace QuaroRix.DORMENEXObjects
 						objDrawingRegion = rect_Region.Clone();
 					else
 						objDrawingRegion.Union(rect_Region);
+					rect_Region.Dispose();
 
 				}
 
@@ -323,7 +325,7 @@ namespace QuaroRix.DORMENEXObjects
 			DORMENEXRule objRule;
 			Region objRegion = null;
 			Region objCurrent;
-			Graphics objGfx;
+			Graphics objGfx = null;
 			Bitmap objBitmap = new Bitmap(1,1);
 			try
 			{
@@ -336,6 +338,7 @@ namespace QuaroRix.DORMENEXObjects
 						objRegion	 = objCurrent.Clone();
 					else
 						objRegion.Union(objCurrent);
+					objCurrent.Dispose();
 
 				}
 				foreach(object rule in arr_Rules.Keys)
@@ -346,13 +349,24 @@ namespace QuaroRix.DORMENEXObjects
 						objRegion	 = objCurrent.Clone();
 					else
 						objRegion.Union(objCurrent);
+					objCurrent.Dispose();
 				}
 				if(objRegion!=null)
-					return objRegion.GetBounds(objGfx);
+				{
+					RectangleF rect_Bounds = objRegion.GetBounds(objGfx);
+					objRegion.Dispose();
+					return rect_Bounds;
+				}
 			}
 			catch(Exception exc)
 			{
 				Globals.ThrowError(exc, MethodBase.GetCurrentMethod().Name);
+			}
+			finally
+			{
+				if(objGfx!=null)
+					objGfx.Dispose();
+				objBitmap.Dispose();
 			}
 			return new RectangleF(0,0,1,1);
 		}
@@ -362,7 +376,7 @@ namespace QuaroRix.DORMENEXObjects
 		{
 			dbl_ZoomFactor *= dbl_Scale;
 			double dbl_Scale_OLD	= this.dbl_Scale;
-			double dbl_Scale_NEW	= this.dbl_Scale+0.05;
+			double dbl_Scale_NEW	= this.dbl_Scale+dbl_ZoomFactor;
 			try
 			{
 				double	dbl_Percentage;
@@ -444,11 +458,14 @@ namespace QuaroRix.DORMENEXObjects
 					this.int_PanY = (int)-(objSchemeBounds.Y - (int_Height - dbl_Scale*objSchemeBounds.Height)/2/dbl_Scale);
 				}
 				Globals.frm_Main.ChangesMade(true);
+				objGfx.Dispose();
 			}
 			catch(Exception exc)
 			{
 				Globals.ThrowError(exc, MethodBase.GetCurrentMethod().Name);
 			}
+			objBitmap.Dispose();
+			objMatrix.Dispose();
 
 		}
 
@@ -462,6 +479,8 @@ namespace QuaroRix.DORMENEXObjects
 			{
 				objGfx = Graphics.FromImage(objBitmap);
 				RectangleF objSchemeBounds = GetSchemeBounds(objGfx);
+				objGfx.Dispose();
+				objBitmap.Dispose();
 				if(objSchemeBounds.Width>1)
 				{
 					int int_PreviewWidth, int_PreviewHeight;
@@ -488,6 +507,8 @@ namespace QuaroRix.DORMENEXObjects
 					objGfx.Transform= objMatrix;
 					PaintDrawingSpace(objGfx, false, "",new RectangleF(0,0,int_PreviewWidth,int_PreviewHeight), true);
 					objGfx.DrawRectangle(Pens.Red,rect_CurrentView);
+					objGfx.Dispose();
+					objMatrix.Dispose();
 
 					return objBitmap;
 				}
@@ -508,8 +529,8 @@ namespace QuaroRix.DORMENEXObjects
 				this.str_ID		= xml_Scheme.Attributes["id"].Value;
 				this.str_Name	= xml_Scheme.Attributes["name"].Value;
 				this.str_Type	= xml_Scheme.Attributes["type"].Value;
-				this.int_PanX	= Convert.ToInt16(xml_Scheme.Attributes["pan-x"].Value);
-				this.int_PanY	= Convert.ToInt16(xml_Scheme.Attributes["pan-y"].Value);
+				this.int_PanX	= Convert.ToInt32(xml_Scheme.Attributes["pan-x"].Value);
+				this.int_PanY	= Convert.ToInt32(xml_Scheme.Attributes["pan-y"].Value);
 				this.dbl_Scale	= Convert.ToDouble(xml_Scheme.Attributes["scale"].Value);
 
 				XmlNodeList arr_Steps = xml_Scheme.SelectSingleNode("//steps").ChildNodes;

@@ -110,9 +110,10 @@ namespace QuaroRix.DORMENEXObjects
 						xml_Node = xml_Object.CloneNode(true).SelectSingleNode("//base-asset-ref");
 						// An active-result event takes its connector from the action bundle named
 						// by its base asset, so action bundles must be loaded before event
-						// bundles.
+						// bundles. A base action that was not imported gives none.
 						obj_Temp = (DORMENEXBundle) arr_Actions[xml_Node.Attributes["id"].Value];
-						obj_Bundle.Connector = obj_Temp.Connector;
+						if (obj_Temp != null)
+							obj_Bundle.Connector = obj_Temp.Connector;
 					}
 				}
 
@@ -744,9 +745,10 @@ namespace QuaroRix.DORMENEXObjects
 						if (bln_Import)
 						{
 							obj_Rule = this.GetRule(x);
-                            // Only rules that have at least one action are kept. Flows look rules
-                            // up in this table, so rule steps for dropped rules are skipped.
-                            if (obj_Rule.GetActions().Count > 0)
+                            // Only rules that loaded and have at least one action are kept. Flows
+                            // look rules up in this table, so rule steps for dropped rules are
+                            // skipped.
+                            if (obj_Rule != null && obj_Rule.GetActions().Count > 0)
 								this.arr_Rules.Add(obj_Rule.ID, obj_Rule);
 						}
 					}

@@ -503,20 +503,20 @@ namespace QuaroRix.Forms
 
         /// <summary>
         /// Hands the saved settings to the database layer. A history data source that is not
-        /// registered is reported, and the rest goes on.
+        /// registered is reported, and the rest goes on; an empty one is set too, so a history
+        /// query asks for the settings.
         /// </summary>
         public void ApplyDatabaseSettings()
         {
             Database.SetRepositoryConnection(Settings.Default.RepositoryDSN, Settings.Default.RepositoryUser, Settings.Default.RepositoryPassword);
-            if (Settings.Default.HistoryDSN == "")
-                return;
             try
             {
                 Database.SetHistoryConnection(Settings.Default.HistoryDSN, Settings.Default.HistoryUser, Settings.Default.HistoryPassword);
             }
             catch (Exception)
             {
-                MessageBox.Show("The history data source \"" + Settings.Default.HistoryDSN + "\" is not a registered system DSN.", "DORMENEX Event Flow Monitor", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                if (Settings.Default.HistoryDSN != "")
+                    MessageBox.Show("The history data source \"" + Settings.Default.HistoryDSN + "\" is not a registered system DSN.", "DORMENEX Event Flow Monitor", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

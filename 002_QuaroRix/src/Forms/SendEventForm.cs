@@ -159,6 +159,7 @@ namespace QuaroRix.Forms
             Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
             LinearGradientBrush grad = new LinearGradientBrush(rect, Color.White,Globals.ThemeColor, 45);
             e.Graphics.FillRectangle(grad, rect);
+            grad.Dispose();
         }
 
         private void btn_Cancel_Click(object sender, EventArgs e)
@@ -215,7 +216,7 @@ namespace QuaroRix.Forms
                                 DORMENEXConnectorObject.DORMENEXField obj_Field = (DORMENEXConnectorObject.DORMENEXField)arr_Fields[ctl_Ctrl.Name];
                                 // This is local time with no offset. The T is not a format
                                 // specifier, so it is copied literally.
-                                obj_PacketObject.addField(obj_Field.Name, dtp_Date.Value.ToString("yyyy-MM-ddTHH:mm:ss"), obj_Field.Type);
+                                obj_PacketObject.addField(obj_Field.Name, dtp_Date.Value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture), obj_Field.Type);
                             }
                             else if (ctl_Ctrl.GetType() == chk_Check.GetType())
                             {

@@ -85,9 +85,7 @@ namespace QuaroRix.Utilities
         /// </summary>
         public static DataSet GetHistoryDataset(string str_Query)
         {
-            // This overload checks the repository string, not the history string, before using the
-            // history connection.
-            if (str_RepositryDBConnection.Contains("Dsn=;"))
+            if (str_HistoryDBConnection.Contains("Dsn=;"))
             {
                 MessageBox.Show("Database settings not set.");
                 Globals.frm_Main.ShowSettingsForm();
@@ -118,9 +116,7 @@ namespace QuaroRix.Utilities
         /// </summary>
         public static DataSet GetHistoryDataset(string str_Query, params string[] arr_Parameters)
         {
-            // The repository string is checked here too, even though the query runs against the
-            // history connection.
-            if (str_RepositryDBConnection.Contains("Dsn=;"))
+            if (str_HistoryDBConnection.Contains("Dsn=;"))
             {
                 MessageBox.Show("Database settings not set.");
                 Globals.frm_Main.ShowSettingsForm();

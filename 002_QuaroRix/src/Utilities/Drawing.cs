@@ -71,7 +71,6 @@ namespace QuaroRix.Utilities
                 LinearGradientBrush gradBrush_Stats;
                 int int_Stats;
 
-                // The font, brush and string format created here are not disposed by this method.
                 SizeF strSize_Summary = gfx_Stats.MeasureString(str_Stats, font_Summary);
                 //calculate circle size, default is 20
                 if (strSize_Summary.Width > 20)
@@ -104,10 +103,16 @@ namespace QuaroRix.Utilities
                 // Text is pushed down 3 pixels so that 10-point text sits roughly centred in the
                 // 20-pixel-high bubble.
                 gfx_Stats.DrawString(str_Stats, font_Summary, Brushes.White, new Rectangle(rect_Circle.X, rect_Circle.Y + 3, rect_Circle.Width, rect_Circle.Height), strFrmt_Summary);
+                gradBrush_Stats.Dispose();
             }
             catch (Exception ex)
             {
                 Globals.ThrowError(ex, System.Reflection.MethodBase.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                strFrmt_Summary.Dispose();
+                font_Summary.Dispose();
             }
         }
 
@@ -238,6 +243,11 @@ namespace QuaroRix.Utilities
             catch (Exception ex)
             {
                 Globals.ThrowError(ex, System.Reflection.MethodBase.GetCurrentMethod().Name);
+            }
+            finally
+            {
+                pen_Connector.Dispose();
+                path.Dispose();
             }
         }
 

@@ -177,6 +177,7 @@ namespace QuaroRix.Utilities
                 try
                 {
                     obj_Client.processTaskEvent(str_Packet, "non_persistent", "non_durable");
+                    return true;
                 }
                 catch
                 {

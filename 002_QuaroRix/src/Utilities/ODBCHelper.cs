@@ -279,8 +279,15 @@ namespace QuaroRix.Utilities
                     str_Key = complexKeyStr.Substring(int_KeyStart);
                 }
                 if (!str_Key.Equals(string.Empty))
-                    regCurrKey = regCurrKey.OpenSubKey(str_Key, writable);
-            } while (int_SepInd != -1);
+                {
+                    // Each key on the way is closed once the next one is open; a missing key
+                    // ends the walk with null.
+                    RegistryKey regNextKey = regCurrKey.OpenSubKey(str_Key, writable);
+                    if (regCurrKey != baseKey)
+                        regCurrKey.Close();
+                    regCurrKey = regNextKey;
+                }
+            } while (int_SepInd != -1 && regCurrKey != null);
             return regCurrKey;
         }
     }    
