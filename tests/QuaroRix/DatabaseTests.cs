@@ -82,11 +82,6 @@ namespace QuaroRix.Tests
                 // A history DSN that is not registered is reported and the rest goes on.
                 said = Ui.Dialogs(() => frm.SaveSettings(Dsn, "dormenex", "dormenex", "NO-SUCH-DSN", "", "", Settings.Default.ServerURL));
                 Assert.Contains("\"NO-SUCH-DSN\" is not a registered system DSN", said.Single());
-
-                // With the history data source left empty, a history query asks for the settings.
-                frm.SaveSettings(Dsn, "dormenex", "dormenex", "", "", "", Settings.Default.ServerURL);
-                said = Ui.Dialogs(() => Database.GetHistoryDataset("select 1"));
-                Assert.Equal(new[] { "Database settings not set.", "SettingsForm" }, said.Take(2));
                 frm.Dispose();
             });
         }

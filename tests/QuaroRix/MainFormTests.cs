@@ -372,16 +372,23 @@ namespace QuaroRix.Tests
             });
         }
 
+        /// <summary>The send form of Payment Received, shown.</summary>
+        static SendEventForm PaymentEventForm(MainForm frm)
+        {
+            var form = new SendEventForm();
+            form.obj_CurrentBundle = (DORMENEXBundle)frm.obj_Project.arr_Events["EB-PAYMENT"];
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
         [Fact]
         public void SendEventForm_SendsThePacketWithTheTypedFields()
         {
             Ui.Run(() =>
             {
                 var frm = Ui.NewMainForm();
-                var form = new SendEventForm();
-                form.obj_CurrentBundle = (DORMENEXBundle)frm.obj_Project.arr_Events["EB-PAYMENT"];
-                form.Show();
-                Application.DoEvents();
+                var form = PaymentEventForm(frm);
                 var boxes = Ui.Find<Control>(form, "pnl_Event").Controls.Cast<CustomGroupBox>().ToList();
                 Assert.Equal("PaymentDetails", boxes.Single().Text);
                 var texts = boxes[0].Controls.OfType<TextBox>().ToList();
@@ -446,10 +453,7 @@ namespace QuaroRix.Tests
             Ui.Run(() =>
             {
                 var frm = Ui.NewMainForm();
-                var form = new SendEventForm();
-                form.obj_CurrentBundle = (DORMENEXBundle)frm.obj_Project.arr_Events["EB-PAYMENT"];
-                form.Show();
-                Application.DoEvents();
+                var form = PaymentEventForm(frm);
                 QuaroRix.Properties.Settings.Default.ServerURL = url;
                 var said = Ui.Dialogs(() => Ui.Call(form, "btn_Send_Click", null, EventArgs.Empty));
                 QuaroRix.Properties.Settings.Default.ServerURL = standIn;
