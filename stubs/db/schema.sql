@@ -1,6 +1,6 @@
 -- STAND-IN: this file stands for the rules engine's repository and history database
 -- (the engine's own database server is not available here). It holds only the tables and
--- columns that 002_QuaroRix's SQL reads, with plain PostgreSQL types:
+-- columns that QuaroRix's SQL reads, with plain PostgreSQL types:
 --   maestro_asset     repository: DORMENEXProject.LoadFromDatabase, and the rule-name
 --                     subqueries of DORMENEXFilter.GetTotalNumberOfHits / GetLastEvaluation
 --   history_event     DORMENEXBundle.GetTotalNumberOfHits / GetLastEventInstance, and the

@@ -1,7 +1,7 @@
 #!/bin/bash
 # STAND-IN: this script stands for the rules engine's database server and for the Windows ODBC
 # administrator. It sets up PostgreSQL in place of the engine's repository/history database and
-# registers the ODBC data source "DORMENEX" the way 002_QuaroRix looks for it:
+# registers the ODBC data source "DORMENEX" the way QuaroRix looks for it:
 #   - PostgreSQL: role dormenex (password dormenex), database dormenex, the tables of
 #     schema.sql (dropped and recreated on every run), the assets of sample_project.xml as
 #     maestro_asset rows, and the history rows of history.sql;
