@@ -134,7 +134,6 @@ namespace QuaroRix.DORMENEXControls
             DORMENEXRule rl;
             DORMENEXBundle act;
             Matrix mx = new Matrix();
-            float[] flt = new float[2];
             int int_Index;
             Pen gridPen = new Pen(Color.LightGray);
             Rectangle selectionBounds;
@@ -156,7 +155,7 @@ namespace QuaroRix.DORMENEXControls
             // therefore in world units and is multiplied by Scale on screen. Mouse code relies on
             // this when it divides by Scale and then subtracts Pan.
             mx.Scale((float) obj_CurrentScheme.Scale, (float) obj_CurrentScheme.Scale);
-            mx.Translate((float) obj_CurrentScheme.PanX, (float) obj_CurrentScheme.PanY);
+            mx.Translate(obj_CurrentScheme.PanX, obj_CurrentScheme.PanY);
             gfx.Transform = mx;
 
             // Draw Grid
@@ -470,7 +469,6 @@ namespace QuaroRix.DORMENEXControls
         {
             ToolStripItem stripItem = (ToolStripItem)sender;
             DORMENEXRule rl;
-            Forms.MainForm frm = (Forms.MainForm)ParentForm;
 
             try
             {
@@ -775,7 +773,6 @@ namespace QuaroRix.DORMENEXControls
             DORMENEXRule rl = new DORMENEXRule("", "");
             DORMENEXEventFlow ef = new DORMENEXEventFlow("", "");
             DORMENEXBundle act;
-            Hashtable ht = new Hashtable();
             try
             {               
                 if (obj_CurrentScheme != null)

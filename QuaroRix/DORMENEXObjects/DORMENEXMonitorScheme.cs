@@ -204,7 +204,7 @@ namespace QuaroRix.DORMENEXObjects
 					DORMENEXBundle objRuleEvent = objRule.GetEvent();
 					if(objRuleEvent.GetStep() != null)
 					{
-						DORMENEXRule objStep = (DORMENEXRule)objRuleEvent.GetStep();
+						DORMENEXRule objStep = objRuleEvent.GetStep();
 						DORMENEXRule objCloneStep; 
 						Hashtable arr_Steps = objClone.GetSteps();
 						if(arr_Steps.Contains(objStep.ID))
@@ -225,7 +225,7 @@ namespace QuaroRix.DORMENEXObjects
 						DORMENEXBundle objRuleAction = (DORMENEXBundle)arr_Actions[action];
 						if(objRuleAction.GetStep() != null)
 						{
-							DORMENEXRule objStep = (DORMENEXRule)objRuleAction.GetStep();
+							DORMENEXRule objStep = objRuleAction.GetStep();
 							DORMENEXRule objCloneStep; 
 							Hashtable arr_Steps = objClone.GetSteps();
 							if(arr_Steps.Contains(objStep.ID))

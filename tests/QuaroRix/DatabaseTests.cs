@@ -123,7 +123,7 @@ namespace QuaroRix.Tests
                 var confirm = (DORMENEXRule)space.obj_CurrentScheme.GetRules()["R-CONFIRM"];
                 var actions = confirm.GetActions().Values.Cast<DORMENEXBundle>().ToDictionary(b => b.ID);
                 var ship = (DORMENEXRule)space.obj_CurrentScheme.GetRules()["R-SHIP"];
-                var filter = (DORMENEXFilter)Ui.Field<ArrayList>(ship, "arr_Filters").Cast<DORMENEXFilter>().Single();
+                var filter = Ui.Field<ArrayList>(ship, "arr_Filters").Cast<DORMENEXFilter>().Single();
                 var lastEvaluations = Ui.Field<Hashtable>(ship, "arr_LastEvaluations");
                 var references = ship.GetReferenceObjects();
 

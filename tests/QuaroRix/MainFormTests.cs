@@ -328,7 +328,7 @@ namespace QuaroRix.Tests
                 Assert.False(ship2.GetActions().Values.Cast<DORMENEXBundle>().Single().Visible);
                 var step2 = (DORMENEXRule)scheme.GetSteps()[step.ID];
                 Assert.Equal(subId, step2.SubflowID);
-                Assert.Equal("AB-MAIL", ((DORMENEXBundle)step2.GetStepActions().Cast<DORMENEXBundle>().Single()).ID);
+                Assert.Equal("AB-MAIL", step2.GetStepActions().Cast<DORMENEXBundle>().Single().ID);
                 Assert.Same(ship2.GetEvent(), step2.GetStepEvents().Cast<DORMENEXBundle>().Single());
                 Assert.Equal(file, FileSystem.arr_MRU[0]);
                 Assert.Contains(file, File.ReadAllText(Path.Combine(Application.StartupPath, "mru.txt")));
