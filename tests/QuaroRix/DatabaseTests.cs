@@ -221,7 +221,7 @@ namespace QuaroRix.Tests
                 string id = "EB-" + Guid.NewGuid().ToString("N");
                 foreach (int ago in new[] { 1, 2, 40, 120 })
                     Sql("insert into history_event (instance_id, event_id, stream_id, done_time) values (?, ?, 'STREAM-T', ?)",
-                        Guid.NewGuid().ToString(), id, DateTime.Now.AddSeconds(-ago).ToString("yyyy-MM-dd HH:mm:ss"));
+                        Guid.NewGuid().ToString(), id, DateTime.Now.AddSeconds(-ago).ToString("yyyy-MM-dd HH:mm:ss.fff"));
                 var points = new ChartDataItem(id, "Test", "Event", Color.Red).GetLineData(20, 60).Cast<PointF>().ToList();
                 Sql("delete from history_event where event_id = ?", id);
                 Assert.Equal(20, points.Count);
